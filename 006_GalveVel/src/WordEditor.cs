@@ -1,0 +1,111 @@
+using System;
+using System.Windows.Forms;
+using MSWord = Microsoft.Office.Interop.Word;
+
+
+namespace GalveVel
+{
+    /// <summary>
+    /// Třída zajišťuje práci s aplikací Microsoft Word.
+    /// </summary>
+    public class WordEditor
+    {
+        MSWord.ApplicationClass wordApplication;
+        string fileNamePath;
+        string printerName;
+
+
+        /// <summary>
+        /// Třída zajišťuje práci s aplikací Microsoft Word.
+        /// </summary>
+        public WordEditor()
+        {
+            wordApplication = new MSWord.ApplicationClass();
+        }
+
+
+        /// <summary>
+        /// Třída zajišťuje práci s aplikací Microsoft Word.
+        /// </summary>
+        /// <param name="fileNamePath">Cesta k souboru.</param>
+        public WordEditor(string fileNamePath)
+        {
+            wordApplication = new MSWord.ApplicationClass();
+            this.fileNamePath = fileNamePath;
+        }
+
+
+        /// <summary>
+        /// Nastaví cestu k souboru.
+        /// </summary>
+        public string SetFileNamePath
+        {
+            set { fileNamePath = value; }
+        }
+
+
+        /// <summary>
+        /// Nastaví název tiskárny.
+        /// </summary>
+        public string SetPrinterName
+        {
+            set { printerName = value; }
+        }
+
+
+        /// <summary>
+        /// Tisk aktivního dokumentu.
+        /// </summary>
+        public void PrintDocument()
+        {
+            MSWord.Document wordDocument = null;
+
+            // Interop parameters are passed by ref as object, so the path is held in an object
+            // variable.
+            object fileName = fileNamePath;
+            object missingType = Type.Missing;
+            // First PrintOutOld argument, Background: printing is queued and the call can return
+            // before it finishes.
+            object missingType2 = true;
+            // Used as the third OpenOld argument, ReadOnly, so the document opens writable. As the
+            // second PrintOutOld argument, Append, it keeps output from being appended to an
+            // existing file.
+            object missingType3 = false;
+
+
+            try
+            {
+                // Otevře dokument a zároveň změní aktivní dokument na tento dokument.
+                wordDocument = wordApplication.Documents.OpenOld(ref fileName,
+                            ref missingType, ref missingType3, ref missingType,                                               
+                            ref missingType, ref missingType, ref missingType, ref missingType,
+                            ref missingType, ref missingType);
+
+                // Tiskne aktivní dokument.
+                if (wordDocument != null)
+                    wordDocument.PrintOutOld(ref missingType2, ref missingType3, ref missingType, ref missingType,
+                                                     ref missingType, ref missingType, ref missingType, ref missingType,
+                                                     ref missingType, ref missingType, ref missingType, ref missingType,
+                                                     ref missingType, ref missingType);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Chyba při tisku dokumentu.", ex.Message);
+            }
+            finally
+            {
+                if (wordDocument != null)
+                    wordDocument.Save();
+
+                if (wordApplication != null)
+                {
+                    // Quitting in finally ends this editor's Word instance even after an error.
+                    // Clearing the field makes the editor single-use.
+                    wordApplication.Quit(ref missingType, ref missingType, ref missingType);
+                    wordApplication = null;
+                }
+            }
+        }
+
+    }
+}

@@ -1,0 +1,96 @@
+using System.Collections;
+using System.IO;
+using System.Windows.Forms;
+using iTextSharp.text;
+using iTextSharp.text.xml.xmp;
+
+/// The meta data Class
+/// Implements the Setters and Getters for the meta Data Properties that iText.NET allows us to change
+/// Also implements a function to create a xmlStream from the metaData Hash
+namespace LorbeLix {	
+	class PdfMetaData {
+
+			//our hash with all the key / value pairs for meta data
+			private Hashtable info = new Hashtable();
+		
+			public Hashtable Info {
+				get {
+					return info;
+				}
+				set {
+					info = value;
+				}
+			}
+
+			public string Title {
+				get {
+					return (string)info["Title"];
+				}
+				set {
+					info.Add("Title", value);
+				}
+			}
+		
+			public string Author {
+				get {
+					return (string)info["Author"];
+				}
+				set {
+					info.Add("Author", value);
+				}
+			}
+
+			public string Subject {
+				get {
+					return (string)info["Subject"];
+				}
+				set {
+					info.Add("Subject", value);
+				}
+			}
+		
+			public string Keywords {
+				get {
+					return (string)info["Keywords"];
+				}
+				set {
+					info.Add("Keywords", value);
+				}
+			}
+		
+			public string Producer {
+				get {
+					return (string)info["Producer"];
+				}
+				set {
+					info.Add("Producer", value);
+				}
+			}
+
+		
+			public string Creator {
+				get {
+					return (string)info["Creator"];
+				}
+				set {
+					info.Add("Creator", value);
+				}
+			}
+
+			/// return the Hashtable with the metaData
+			public Hashtable GetMetaData() {
+				return info;
+			}
+
+			///return the StreamedMetaData - an XMP metadata 
+			public byte[] GetStreamedMetaData() {
+	
+				MemoryStream os = new System.IO.MemoryStream();
+				XmpWriter xmp = new XmpWriter(os, info);
+		
+				xmp.Close();
+		
+				return os.ToArray();
+			}
+	}
+}
