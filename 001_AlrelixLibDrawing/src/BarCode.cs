@@ -106,6 +106,8 @@ namespace Alrelix.Lib.Drawing
 		{
 			// Clearing keeps the tables of the two code types from mixing.
 			codes.Clear();
+			// Code 39 characters are separated by one narrow space.
+			interCharacterGap = narrowWidth;
 			codes.Add('0', "101001101101");
 			codes.Add('1', "110100101011");
 			codes.Add('2', "101100101011");
