@@ -26,6 +26,15 @@ namespace GalveVel
         private bool readyState = true;
 
 
+        public PrintPDF()
+        {
+            creator = new clsPDFCreator();
+            creator.eReady += Creator_eReady;
+            timer1 = new System.Windows.Forms.Timer();
+            timer1.Tick += timer1_Tick;
+        }
+
+
         /// <summary>
         /// Funkce převede soubory na PDF.
         /// Funkce zvládá soubor : .doc, .docx, .txt, .rtf, .xls, .xlsx.
