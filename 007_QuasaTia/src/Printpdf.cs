@@ -1,8 +1,6 @@
 using System;
 using uno;
 using unoidl.com.sun.star.beans;
-using unoidl.com.sun.star.bridge;
-using unoidl.com.sun.star.connection;
 using unoidl.com.sun.star.frame;
 using unoidl.com.sun.star.lang;
 using unoidl.com.sun.star.text;
