@@ -202,7 +202,7 @@ namespace SyroTix
                 excelApp.RowHeight(excelApp.Range(row + 1, 1, row + 1, countCol + 1), att.height);
             }
 
-            InsertStyle(row + 1, 1, row + 1, countCol + 1, att.style);
+            InsertStyle(row + 1, 1, row + 1, countCol, att.style);
         }
 
         // sloučení buněk
