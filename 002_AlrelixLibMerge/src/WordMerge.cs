@@ -73,21 +73,21 @@ namespace Alrelix.Lib.Merge
 				word.InitSectionList();
 				while (word.NextSection())
 				{
-					MergeBlock(WordApp.DocumentRange.DOCRANGE_ALLDOCUMENT);
+					MergeBlock(WordApp.DocumentRange.Section);
 				}
 
 				// header and footer
 				word.InitHeaderFooterList();
 				while (word.NextHeaderFooter())
 				{
-					MergeBlock(WordApp.DocumentRange.DOCRANGE_HEADERFOOTER);
+					MergeBlock(WordApp.DocumentRange.HeaderFooter);
 				}
 
 				// shapes
 				word.InitShapeList();
 				while (word.NextShape())
 				{
-					MergeBlock(WordApp.DocumentRange.DOCRANGE_SHAPE);
+					MergeBlock(WordApp.DocumentRange.Shape);
 				}
 			}
 
@@ -429,9 +429,9 @@ namespace Alrelix.Lib.Merge
 
 			try
 			{
-				if (word.GetOrientation() == WordApp.Orientation.ORIENTATION_LANDSCAPE)
+				if (word.GetOrientation() == WordApp.Orientation.Downward)
 				{
-					// On landscape pages the bitmap is turned 90 degrees; an error while reading
+					// Text turned a quarter clockwise turns the bitmap 90 degrees; an error while reading
 					// the orientation leaves it unturned.
 					bmp.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
 				}

@@ -69,21 +69,21 @@ namespace Alrelix.Lib.Merge
 				word.InitSectionList();
 				while (word.NextSection())
 				{
-					MergeBlock(WriterApp.DocumentRange.DOCRANGE_ALLDOCUMENT);
+					MergeBlock(WriterApp.DocumentRange.Section);
 				}
 
 				// header and footer
 				word.InitHeaderFooterList();
 				while (word.NextHeaderFooter())
 				{
-					MergeBlock(WriterApp.DocumentRange.DOCRANGE_HEADERFOOTER);
+					MergeBlock(WriterApp.DocumentRange.HeaderFooter);
 				}
 
 				// shapes
 				word.InitShapeList();
 				while (word.NextShape())
 				{
-					MergeBlock(WriterApp.DocumentRange.DOCRANGE_SHAPE);
+					MergeBlock(WriterApp.DocumentRange.Shape);
 				}
 			}
 
@@ -411,7 +411,7 @@ namespace Alrelix.Lib.Merge
 
 			try
 			{
-				if (word.GetOrientation() == WriterApp.Orientation.ORIENTATION_LANDSCAPE)
+				if (word.GetOrientation() == WriterApp.Orientation.Downward)
 				{
 					bmp.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
 				}
