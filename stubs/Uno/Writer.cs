@@ -103,7 +103,7 @@ namespace Stubs.Uno
 		internal void Track(Range range) => ranges.Add(new WeakReference<Range>(range));
 
 		// Replaces [start, end) with text, keeps the pictures in step and moves the live ranges.
-		internal void Edit(int start, int end, string text, Picture picture = null)
+		internal void Edit(int start, int end, string text, Picture picture = null, bool after = false)
 		{
 			int before = Text.Take(start).Count(c => c == '\u0001');
 			Pictures.RemoveRange(before, Text.Substring(start, end - start).Count(c => c == '\u0001'));
@@ -111,7 +111,7 @@ namespace Stubs.Uno
 			Text = Text.Substring(0, start) + text + Text.Substring(end);
 			ranges.RemoveAll(w => !w.TryGetTarget(out _));
 			foreach (var w in ranges)
-				if (w.TryGetTarget(out var range)) range.Shift(start, end, text.Length - (end - start));
+				if (w.TryGetTarget(out var range)) range.Shift(start, end, text.Length - (end - start), after);
 		}
 
 		// The paragraphs and tables in order: null for a paragraph, a table as its rows of cell bounds.
@@ -218,11 +218,12 @@ namespace Stubs.Uno
 		}
 
 		// Only paragraph breaks are modelled; a BreakType set on the range makes it a page break.
+		// What the break replaced collapses after it, into the new paragraph.
 		public void insertControlCharacter(XTextRange range, short character, bool absorb)
 		{
 			var r = (Range)range;
 			string brk = r.Values.TryGetValue("BreakType", out var type) && Convert.ToInt32(type) != 0 ? "\f" : "\n";
-			doc.Edit(absorb ? r.Start : r.End, r.End, brk);
+			doc.Edit(absorb ? r.Start : r.End, r.End, brk, null, true);
 		}
 
 		public XEnumeration createEnumeration()
@@ -286,11 +287,13 @@ namespace Stubs.Uno
 		internal int Start => Math.Min(Anchor, Moving);
 		internal int End => Math.Max(Anchor, Moving);
 
-		// An edit of [s, e) leaves what is before it, moves what is after it and collapses what it covers.
-		internal void Shift(int s, int e, int delta)
+		// An edit of [s, e) leaves what is before it, moves what is after it and collapses what it
+		// covers to its start (after: to the end of the new text).
+		internal void Shift(int s, int e, int delta, bool after = false)
 		{
-			int start = Start < s ? Start : Start < e ? s : Start + delta;
-			int end = End <= s ? End : End <= e ? s : End + delta;
+			int c = after ? e + delta : s;
+			int start = Start < s ? Start : Start < e ? c : Start + delta;
+			int end = End <= s ? End : End <= e ? c : End + delta;
 			end = Math.Max(start, end);
 			if (Anchor <= Moving) { Anchor = start; Moving = end; } else { Anchor = end; Moving = start; }
 		}
