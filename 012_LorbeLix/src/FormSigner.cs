@@ -508,6 +508,7 @@ namespace LorbeLix
 				if(DotazRegistrace() == false || Registrace() == false)
 				{
 					Application.Exit();
+					return;
 				}
 			}
 			// placena is false only when DataLic.rezim starts with "Č".

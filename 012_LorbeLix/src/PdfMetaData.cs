@@ -1,4 +1,4 @@
-using System.Collections;
+using System.util;
 using System.IO;
 using System.Windows.Forms;
 using iTextSharp.text;
@@ -11,9 +11,9 @@ namespace LorbeLix {
 	class PdfMetaData {
 
 			//our hash with all the key / value pairs for meta data
-			private Hashtable info = new Hashtable();
+			private INullValueDictionary<string, string> info = new NullValueDictionary<string, string>();
 		
-			public Hashtable Info {
+			public INullValueDictionary<string, string> Info {
 				get {
 					return info;
 				}
@@ -77,8 +77,8 @@ namespace LorbeLix {
 				}
 			}
 
-			/// return the Hashtable with the metaData
-			public Hashtable GetMetaData() {
+			/// return the dictionary with the metaData
+			public INullValueDictionary<string, string> GetMetaData() {
 				return info;
 			}
 

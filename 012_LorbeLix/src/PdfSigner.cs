@@ -174,13 +174,13 @@ namespace LorbeLix
 
 
             // Vytvoření podpisového adresáře, který bude uložen do dígestu hash 
-            PdfSignature signPdf = new PdfSignature(PdfName.ADOBE_PPKMS, PdfName.ADBE_PKCS7_DETACHED);
+            PdfSignature signPdf = new PdfSignature(PdfName.AdobePpkms, PdfName.AdbePkcs7Detached);
 
             // Do adresáře je vloženo datum podpisu
             signPdf.Date = new PdfDate(signApp.SignDate);
 
             // Do adresáře je vloženo jméno podpisovatele
-            signPdf.Name = PdfPKCS7.GetSubjectFields(chain[0]).GetField("CN");
+            signPdf.Name = PdfPkcs7.GetSubjectFields(chain[0]).GetField("CN");
 
             // V podpisovém adresáři lze uložit komentář proč byl soubor podepsán
             if (signApp.Reason != null)
@@ -196,10 +196,10 @@ namespace LorbeLix
 
             // Maximální velikost podpisu bude uložena do hexa hodnoty 15000 + 2 byty
             int contentEstimated = 15000;
-            Hashtable exc = new Hashtable();
+            System.util.INullValueDictionary<PdfName, int> exc = new System.util.NullValueDictionary<PdfName, int>();
             // The placeholder is reserved as hex text, two characters per byte plus the two angle
             // brackets, so 15000 bytes of signature take 30002 characters in the file.
-            exc[PdfName.CONTENTS] = contentEstimated * 2 + 2;
+            exc[PdfName.Contents] = contentEstimated * 2 + 2;
 
             // Připraví odpovídající vlastnosti v podpisovém adresáři
             signApp.PreClose(exc);
@@ -246,7 +246,7 @@ namespace LorbeLix
                 // length and the signed byte ranges keep their offsets.
                 System.Array.Copy(outc, 0, paddedSig, 0, outc.Length);
                 PdfDictionary dic2 = new PdfDictionary();
-                dic2.Put(PdfName.CONTENTS, new PdfString(paddedSig).SetHexWriting(true));
+                dic2.Put(PdfName.Contents, new PdfString(paddedSig).SetHexWriting(true));
 
                 // Uzavření PDF dokumentu s podpisem
                 signApp.Close(dic2);
@@ -284,7 +284,7 @@ namespace LorbeLix
 
             // Točka reprezentující rozměry stránky
             PdfDictionary page = reader.GetPageN(pageNumber);
-            iTextSharp.text.Rectangle pageSize = reader.GetPageSize(page);
+            iTextSharp.text.Rectangle pageSize = PdfReader.GetPageSize(page);
             float width = pageSize.Width;
             float height = pageSize.Height;
 
@@ -335,7 +335,7 @@ namespace LorbeLix
         {
             // Podpisové parametry
             CmsSignedData cms = new CmsSignedData(signedPkcs);
-            ArrayList signerStore = new ArrayList();
+            List<SignerInformation> signerStore = new List<SignerInformation>();
 
             // Označení časového razítka
             foreach (SignerInformation signer in cms.GetSignerInfos().GetSigners())
@@ -353,7 +353,7 @@ namespace LorbeLix
                 byte[] response = X509Utils.GetTimestampToken(tsaServerUrl, tsaUserName, tsaPassword, tsaCertFile, tsaCertPassword, tsaPolicy, hash, tsaAlgorithm , tsaAuthType);
 
                 // Zpracování odpovědi
-                Hashtable timestampTable = new Hashtable();
+                Dictionary<DerObjectIdentifier, object> timestampTable = new Dictionary<DerObjectIdentifier, object>();
                 // The TSA response bytes are parsed as a single ASN.1 object and stored as the
                 // value of the signature timestamp token attribute.
                 Asn1Object signatureTimeStampObject = new Asn1InputStream(response).ReadObject();
@@ -361,7 +361,7 @@ namespace LorbeLix
                 Org.BouncyCastle.Asn1.Cms.Attribute signatureTimeStampAttribute = new Org.BouncyCastle.Asn1.Cms.Attribute(new DerObjectIdentifier(ID_TIME_STAMP_TOKEN), derSetSignatureTimeStamp);
                 // Replacing the unsigned attributes drops any the signer already had; only the
                 // timestamp remains.
-                timestampTable.Add(ID_TIME_STAMP_TOKEN, signatureTimeStampAttribute);
+                timestampTable.Add(new DerObjectIdentifier(ID_TIME_STAMP_TOKEN), signatureTimeStampAttribute);
                 AttributeTable unsignedAttributes = new AttributeTable(timestampTable);
                 signerStore.Add(SignerInformation.ReplaceUnsignedAttributes(signer, unsignedAttributes));
             }
@@ -380,7 +380,7 @@ namespace LorbeLix
             bool verifyPDF = false;
             X509Store _x509Store = new X509Store(StoreName.Root, StoreLocation.CurrentUser);
             _x509Store.Open(OpenFlags.ReadOnly);
-            X509Certificate2Collection cCertificatesX509 = _x509Store.Certificates;
+            X509Certificate2Collection cCertificatesX509 = new X509Certificate2Collection(_x509Store.Certificates);
             _x509Store.Close();
 
             _x509Store = new X509Store(StoreName.CertificateAuthority, StoreLocation.CurrentUser);
@@ -389,7 +389,7 @@ namespace LorbeLix
             _x509Store.Close();
 
             X509CertificateParser xcp = new X509CertificateParser();
-            ArrayList qualifiedCerts = new ArrayList();
+            List<Org.BouncyCastle.X509.X509Certificate> qualifiedCerts = new List<Org.BouncyCastle.X509.X509Certificate>();
             foreach (System.Security.Cryptography.X509Certificates.X509Certificate cert in cCertificatesX509)
             {
                 Org.BouncyCastle.X509.X509Certificate bouncyCert = xcp.ReadCertificate(cert.GetRawCertData());
@@ -399,12 +399,12 @@ namespace LorbeLix
             PdfReader reader = new PdfReader(fileNameSigned);
 
             AcroFields af = reader.AcroFields;
-            ArrayList names = af.GetSignatureNames();
+            IList<string> names = af.GetSignatureNames();
             for (int k = 0; k < names.Count; ++k)
             {
                 string name = (string)names[k];
 
-                PdfPKCS7 pkcs7 = af.VerifySignature(name);
+                PdfPkcs7 pkcs7 = af.VerifySignature(name);
                 // The first invalid signature stops the loop, so the result is false regardless of
                 // later signatures.
                 if (!pkcs7.Verify())
@@ -418,7 +418,7 @@ namespace LorbeLix
 
                 // A null result means no certificate failed the check against the collected store
                 // certificates at signDate.
-                Object[] fails = PdfPKCS7.VerifyCertificates(certs, qualifiedCerts, null, signDate);
+                Object[] fails = PdfPkcs7.VerifyCertificates(certs, qualifiedCerts, null, signDate);
                 if (fails == null)
                 {
                     verifyPDF = true;
@@ -441,7 +441,7 @@ namespace LorbeLix
             StringBuilder buf = new StringBuilder();
             if ((stampTextUp != null) && (stampTextUp.Length > 0))
                 buf.Append(stampTextUp).Append('\n');
-            buf.Append("Digitálně podepsal ").Append(PdfPKCS7.GetSubjectFields(chain).GetField("CN")).Append('\n');
+            buf.Append("Digitálně podepsal ").Append(PdfPkcs7.GetSubjectFields(chain).GetField("CN")).Append('\n');
 
             // The date includes the UTC offset, for example 05.03.2024 14:07:09 +01:00.
             buf.Append("Datum: ").Append(dateTime.ToString("dd.MM.yyyy HH:mm:ss zzz"));

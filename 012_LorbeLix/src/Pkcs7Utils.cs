@@ -1,11 +1,11 @@
 using System;
 using System.IO;
-using System.Collections;
+using System.Collections.Generic;
 
 using Org.BouncyCastle.Cms;
 using Org.BouncyCastle.X509;
 using Org.BouncyCastle.Security;
-using Org.BouncyCastle.X509.Store;
+using Org.BouncyCastle.Utilities.Collections;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Parameters;
 
@@ -33,9 +33,9 @@ namespace LorbeLix {
             sGen.AddSigner(acp, bcCert, CryptoConfig.MapNameToOID(sgnAlgorithm));
 	
             //Add the certificate collection to the SignedDataGenerator
-	    ArrayList Col1  = new ArrayList();
+	    List<Org.BouncyCastle.X509.X509Certificate> Col1  = new List<Org.BouncyCastle.X509.X509Certificate>();
             Col1.Add(bcCert);
-           IX509Store x509Store = X509StoreFactory.Create("Certificate/Collection",  new X509CollectionStoreParameters(Col1));
+           IStore<Org.BouncyCastle.X509.X509Certificate> x509Store = CollectionUtilities.CreateStore(Col1);
 	   sGen.AddCertificates(x509Store);
 
              //Sign the data
