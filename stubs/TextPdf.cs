@@ -12,8 +12,9 @@ namespace Stubs
 	internal static class TextPdf
 	{
 		/// <summary>
-		/// "\r", "\n" or "\r\n" ends a paragraph, "\f" starts a new page and each '\u0001' stands
-		/// for the next picture of pictures (the bytes of an image file), drawn in its place.
+		/// "\r", "\n" or "\r\n" ends a paragraph, "\f" starts a new page, a tab is four spaces and
+		/// each '\u0001' stands for the next picture of pictures (the bytes of an image file), drawn
+		/// in its place.
 		/// </summary>
 		public static void Write(string path, string text, IList<byte[]> pictures)
 		{
@@ -51,6 +52,8 @@ namespace Stubs
 							image.ScaleToFit(doc.PageSize.Width - 72, doc.PageSize.Height - 72);
 						doc.Add(image);
 					}
+					else if (c == '\t')
+						line.Append("    ");
 					else
 						line.Append(c);
 				}

@@ -177,7 +177,7 @@ namespace Stubs.Uno
 		{
 			var filter = args.FirstOrDefault(a => a.Name == "FilterName");
 			if (filter != null && (string)filter.Value.Value == "writer_pdf_Export")
-				TextPdf.Write(FilePath(url), Text.Replace("\t", "    "), Pictures.Select(p => File.ReadAllBytes(FilePath((string)p.Values["GraphicURL"]))).ToList());
+				TextPdf.Write(FilePath(url), Text, Pictures.Select(p => File.ReadAllBytes(FilePath((string)p.Values["GraphicURL"]))).ToList());
 			else
 				File.WriteAllText(FilePath(url), Text + "\n");
 		}
