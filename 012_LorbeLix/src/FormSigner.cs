@@ -519,7 +519,9 @@ namespace LorbeLix
 
 			if (!CommandLine.Read())
             {
+				CommandLine.Message();
 				Application.Exit();
+				return;
             }
 			fileName = CommandLine.GetSource;
 			fileNameSign = CommandLine.GetTarget;
