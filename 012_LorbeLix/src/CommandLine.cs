@@ -47,15 +47,24 @@ namespace LorbeLix {
 	                break;
 		            //Vstupní klíč.
 		            case "/source" :
-		                source = args[i = i + 1];
+		                if (i + 1 < args.Length)
+		                    source = args[i = i + 1];
+		                else
+		                    noerr = false;
 		            break;
 		            //Výstupní klíč.
 		            case "/target" :
-		                target = args[i = i + 1];
+		                if (i + 1 < args.Length)
+		                    target = args[i = i + 1];
+		                else
+		                    noerr = false;
 		            break;
 		            //Výstupní argument.
 		            case "/output" :
-		                output = args[i = i + 1];
+		                if (i + 1 < args.Length)
+		                    output = args[i = i + 1];
+		                else
+		                    noerr = false;
 		            break;
 		            //Klíč pro podepsání xml.
 		            case "/sign" :

@@ -952,10 +952,12 @@ namespace LorbeLix
 
 					// FileMode.Create truncates an existing output. This branch never asks before
 					// overwriting.
-					FileStream fStr = new FileStream(txtFileSign.Text, System.IO.FileMode.Create);
-					fStr.Write(signData, 0, signData.Length);
-					fStr.Flush();
-					fStr.Close();
+					using (FileStream fStr = new FileStream(txtFileSign.Text, System.IO.FileMode.Create))
+					{
+						fStr.Write(signData, 0, signData.Length);
+						fStr.Flush();
+						fStr.Close();
+					}
 					isSigned = true;
                     #endregion
 				}
@@ -1045,7 +1047,8 @@ namespace LorbeLix
 					if (isFileExisted==true)
 					{
 						// When input and output are the same path, PdfSigner.Signed writes to a
-						// temporary file. That file then replaces the input and is deleted.
+						// temporary file. That file then replaces the input if signing succeeded,
+						// and is deleted.
 						if (firstFileName.Equals(nextFileName))
 						{
 							secondFileName = Path.GetTempFileName();
@@ -1055,7 +1058,7 @@ namespace LorbeLix
 						isSigned = PdfSigner.Signed(cert, firstFileName, nextFileName, checkBoxSignature.Checked, checkBoxImage.Checked);
 						if(secondFileName != null && File.Exists(secondFileName))
 						{
-							File.Copy(secondFileName, firstFileName, true);
+							if (isSigned) File.Copy(secondFileName, firstFileName, true);
 							File.Delete(secondFileName);
 						}
 					}
@@ -1166,10 +1169,13 @@ namespace LorbeLix
 		                if (result != DialogResult.Yes) isFileExisted=false;
 					}
 				}
-				if (isFileExisted==true) pkcs7Utils.Extract(txtFile.Text, txtFileSign.Text);
-				appSatus = 0;
-				appStatusMsg = "Dokument uložen.";
-				DisplayMessage(appStatusMsg, MessageBoxIcon.Information);
+				if (isFileExisted==true)
+				{
+					pkcs7Utils.Extract(txtFile.Text, txtFileSign.Text);
+					appSatus = 0;
+					appStatusMsg = "Dokument uložen.";
+					DisplayMessage(appStatusMsg, MessageBoxIcon.Information);
+				}
 			}
 			catch(Exception ex)
 			{

@@ -48,8 +48,15 @@ namespace LorbeLix {
 	                case 6:
 					    if(vs.Minor == 0)
 							operatingSystem = "Vista";  
-						else 
+						else if(vs.Minor == 1)
 							operatingSystem = "7";
+						else if(vs.Minor == 2)
+							operatingSystem = "8";
+						else
+							operatingSystem = "8.1";
+	                    break;
+	                case 10:
+	                    operatingSystem = "10";
 	                    break;
 	                default:
 	                    break;

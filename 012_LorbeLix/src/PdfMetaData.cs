@@ -27,7 +27,7 @@ namespace LorbeLix {
 					return (string)info["Title"];
 				}
 				set {
-					info.Add("Title", value);
+					info["Title"] = value;
 				}
 			}
 		
@@ -36,7 +36,7 @@ namespace LorbeLix {
 					return (string)info["Author"];
 				}
 				set {
-					info.Add("Author", value);
+					info["Author"] = value;
 				}
 			}
 
@@ -45,7 +45,7 @@ namespace LorbeLix {
 					return (string)info["Subject"];
 				}
 				set {
-					info.Add("Subject", value);
+					info["Subject"] = value;
 				}
 			}
 		
@@ -54,7 +54,7 @@ namespace LorbeLix {
 					return (string)info["Keywords"];
 				}
 				set {
-					info.Add("Keywords", value);
+					info["Keywords"] = value;
 				}
 			}
 		
@@ -63,7 +63,7 @@ namespace LorbeLix {
 					return (string)info["Producer"];
 				}
 				set {
-					info.Add("Producer", value);
+					info["Producer"] = value;
 				}
 			}
 
@@ -73,7 +73,7 @@ namespace LorbeLix {
 					return (string)info["Creator"];
 				}
 				set {
-					info.Add("Creator", value);
+					info["Creator"] = value;
 				}
 			}
 

@@ -429,6 +429,7 @@ namespace LorbeLix
                     break;
                 }
             }
+            reader.Close();
             return verifyPDF;
         }
 

@@ -67,9 +67,9 @@ namespace LorbeLix {
 			SignedCms msg = new SignedCms();
 			msg.Decode(encodedata);
 
-			// Verifikuje podpis a spočítá hash.
+			// Verifikuje podpis i platnost certifikátu.
 			try {
-				msg.CheckSignature(true);
+				msg.CheckSignature(false);
 				noerr = true;
 			}
 			catch {
@@ -94,10 +94,11 @@ namespace LorbeLix {
 			// Vezme data uložená v zakódovaném objektu.
 			byte[] plainbytes = msg.ContentInfo.Content;
 
-			FileStream fs = new FileStream(extractfilename, FileMode.Create);
-			fs.Write(plainbytes, 0, plainbytes.Length);
-			fs.Flush();
-			fs.Close();
+			using (FileStream fs = new FileStream(extractfilename, FileMode.Create)) {
+				fs.Write(plainbytes, 0, plainbytes.Length);
+				fs.Flush();
+				fs.Close();
+			}
 
 		}
 	}

@@ -53,6 +53,21 @@ namespace Enterprise.Tests
             }
         }
 
+        // VerifyXml and pkcs7Utils.Verify check the signer's chain, and Mono's X509Chain counts a
+        // signer as revoked-unknown unless the root's CRL is in the user's store (certmgr names a
+        // CRL by the SHA-256 of its signed part).
+        static void WithRootCrl(Action verify)
+        {
+            string crl = Programs.Data("lorbelix-root.crl");
+            Certmgr("-add -crl Trust \"" + crl + "\"");
+            try { verify(); }
+            finally
+            {
+                byte[] tbs = new Org.BouncyCastle.X509.X509CrlParser().ReadCrl(File.ReadAllBytes(crl)).GetTbsCertList();
+                Certmgr("-del -crl Trust " + BitConverter.ToString(SHA256.Create().ComputeHash(tbs)).Replace("-", ""));
+            }
+        }
+
         static int LastIndexOf(byte[] bytes, byte[] part)
         {
             for (int i = bytes.Length - part.Length; i >= 0; i--)
@@ -183,22 +198,12 @@ namespace Enterprise.Tests
             Assert.True(xmlSigner.SignXml(xml, signedXml, signer));
             Assert.Contains("xmlenc#sha256", File.ReadAllText(signedXml));
 
-            // VerifyXml checks the signer's chain, and Mono's X509Chain counts a signer as
-            // revoked-unknown unless the root's CRL is in the user's store (certmgr names a CRL by
-            // the SHA-256 of its signed part).
-            string crl = Programs.Data("lorbelix-root.crl");
-            Certmgr("-add -crl Trust \"" + crl + "\"");
-            try
+            WithRootCrl(() =>
             {
                 Assert.True(new XmlSigner().VerifyXml(signedXml));
                 File.WriteAllText(signedXml, File.ReadAllText(signedXml).Replace("<castka>100<", "<castka>900<"));
                 Assert.False(new XmlSigner().VerifyXml(signedXml));
-            }
-            finally
-            {
-                byte[] tbs = new Org.BouncyCastle.X509.X509CrlParser().ReadCrl(File.ReadAllBytes(crl)).GetTbsCertList();
-                Certmgr("-del -crl Trust " + BitConverter.ToString(SHA256.Create().ComputeHash(tbs)).Replace("-", ""));
-            }
+            });
         }
 
         [Fact]
@@ -207,13 +212,25 @@ namespace Enterprise.Tests
             byte[] data = Encoding.UTF8.GetBytes("Podepsaný obsah");
             string p7s = Path.Combine(dir, "obsah.txt.p7s"), extracted = Path.Combine(dir, "obsah.txt");
             File.WriteAllBytes(p7s, pkcs7Utils.SignedData2(data, signer, "SHA256", false));
-            Assert.True(pkcs7Utils.Verify(p7s));
-            pkcs7Utils.Extract(p7s, extracted);
-            Assert.Equal(data, File.ReadAllBytes(extracted));
-            byte[] bytes = File.ReadAllBytes(p7s);
-            bytes[LastIndexOf(bytes, data)] ^= 1;
-            File.WriteAllBytes(p7s, bytes);
-            Assert.False(pkcs7Utils.Verify(p7s));
+            WithRootCrl(() =>
+            {
+                Assert.True(pkcs7Utils.Verify(p7s));
+                pkcs7Utils.Extract(p7s, extracted);
+                Assert.Equal(data, File.ReadAllBytes(extracted));
+                byte[] bytes = File.ReadAllBytes(p7s);
+                bytes[LastIndexOf(bytes, data)] ^= 1;
+                File.WriteAllBytes(p7s, bytes);
+                Assert.False(pkcs7Utils.Verify(p7s));
+            });
+        }
+
+        [Fact]
+        public void P7sOfSignerWithUntrustedRootFailsVerify()
+        {
+            string p7s = Path.Combine(dir, "obsah.txt.p7s");
+            File.WriteAllBytes(p7s, pkcs7Utils.SignedData2(Encoding.UTF8.GetBytes("Podepsaný obsah"), signer, "SHA256", false));
+            Trust(store => store.Remove(root));
+            WithRootCrl(() => Assert.False(pkcs7Utils.Verify(p7s)));
         }
 
         [Theory]
