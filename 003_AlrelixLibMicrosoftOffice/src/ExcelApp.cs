@@ -363,14 +363,14 @@ namespace Alrelix.Lib.Microsoft.Office
         }
 
         /// <summary>
-        /// Closes the workbook with default arguments, then quits the application. Either step is
-        /// skipped if its object is null.
+        /// Closes the workbook without saving (so without a save prompt), then quits the
+        /// application. Either step is skipped if its object is null.
         /// </summary>
         public void Quit()
         { 
             if (excelWorkBook != null)
             {
-                excelWorkBook.Close(Missing.Value, Missing.Value, Missing.Value);
+                excelWorkBook.Close(false, Missing.Value, Missing.Value);
             }
             if (excelApplication != null)
             {

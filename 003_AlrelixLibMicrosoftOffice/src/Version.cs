@@ -21,6 +21,7 @@ namespace Alrelix.Lib.Microsoft.Office
 					return retValue;
 				}
 				string[] subKeys = regKey.GetSubKeyNames();
+				regKey.Close();
 
 				// The first subkey name that matches a known version wins. Subkeys are not ranked,
 				// so when several versions are installed, the order the registry returns decides

@@ -54,7 +54,7 @@ namespace Alrelix.Lib.Microsoft.Office
 		/// <summary>
 		/// Je vlozeny zdielany dokument.
 		/// </summary>
-		private static bool isInsertHeaderFooterFile;
+		private bool isInsertHeaderFooterFile;
 		
 		/// <summary>
 		/// Sekcia
@@ -188,9 +188,9 @@ namespace Alrelix.Lib.Microsoft.Office
 			if (fileName != null && fileName.Length > 0) {
 				//SaveAs for not PDF export formats
 				object formatFound;
-				// The extension match is case-sensitive. ".DOC" or ".Pdf" fall through to the
-				// default and are saved as RTF.
-				switch(Path.GetExtension(fileName))
+				// The extension match ignores case, so ".DOC" or ".Pdf" choose the format of ".doc"
+				// or ".pdf".
+				switch(Path.GetExtension(fileName).ToLowerInvariant())
 				{
 					case ".doc":
 						formatFound = Word.WdSaveFormat.wdFormatDocument97;
@@ -320,12 +320,16 @@ namespace Alrelix.Lib.Microsoft.Office
 		/// </summary>
 		public void Quit() 
 		{
-			object SaveChanges = Type.Missing, OriginalFormat = Type.Missing, RouteDocument = Type.Missing;
-			// The document is closed before the application quits, with no explicit save choice.
-			// Changes that should be kept must be saved first.
-			this.wordDocument.Close(ref SaveChanges, ref OriginalFormat, ref RouteDocument);
-			object saveChanges = Type.Missing, originalFormat = Type.Missing, routeDocument = Type.Missing;
-			this.wordApplication.Quit(ref saveChanges, ref originalFormat, ref routeDocument);
+			object SaveChanges = false, OriginalFormat = Type.Missing, RouteDocument = Type.Missing;
+			// The document, if one is open, is closed before the application quits, without saving
+			// and so without a save prompt. Changes that should be kept must be saved first.
+			try {
+				if (this.wordDocument != null)
+					this.wordDocument.Close(ref SaveChanges, ref OriginalFormat, ref RouteDocument);
+			} finally {
+				object saveChanges = false, originalFormat = Type.Missing, routeDocument = Type.Missing;
+				this.wordApplication.Quit(ref saveChanges, ref originalFormat, ref routeDocument);
+			}
 		}
 		
 		#endregion
@@ -524,8 +528,7 @@ namespace Alrelix.Lib.Microsoft.Office
 				textRange.InsertFile(strFileName, ref fileName, ref range,
 				                     ref oMissing, ref oMissing);
 			}
-			// The flag is static, so headers and footers are merged only for the first non-end
-			// insertion across every WordApp instance in the process.
+			// Headers and footers are merged only for this instance's first non-end insertion.
 			if (!konec && !isInsertHeaderFooterFile) {
 				this.MergeHeaderFooter(strFileName);
 				isInsertHeaderFooterFile = true;

@@ -123,6 +123,24 @@ namespace Enterprise.Tests
             Assert.Equal(2, Regex.Matches(content, @" Do\b").Count);
         }
 
+        [Fact]
+        public void UpperCaseExtensionChoosesTheFormat()
+        {
+            var word = Open("Dear Jan\n");
+            string pdf = Path.Combine(dir, "doc.PDF");
+            word.Save(pdf);
+            word.Quit();
+            Assert.Contains("(Dear Jan)", Pdf.Content(pdf));
+        }
+
+        [Fact]
+        public void QuitAfterAFailedOpenStillQuits()
+        {
+            var word = new WordApp(false);
+            Assert.Throws<FileNotFoundException>(() => word.Open(Path.Combine(dir, "missing.txt")));
+            word.Quit();
+        }
+
         // PRINTER is process-wide, so this runs apart from the other tests.
         [Collection("Programs")]
         public class Printing
