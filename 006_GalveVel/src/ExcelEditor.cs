@@ -82,7 +82,7 @@ namespace GalveVel
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Chyba při tisku dokumentu.", ex.Message);
+                throw new Exception("Chyba při tisku dokumentu.\n\n" + ex.Message, ex);
             }
             finally
             {

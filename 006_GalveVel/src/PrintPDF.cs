@@ -127,9 +127,9 @@ namespace GalveVel
                         MessageBoxButtons.OK, MessageBoxIcon.Hand);
 
 
-                // This wait has no time limit and also runs after a timeout. It ends only when
-                // PDFCreator reports an empty job queue.
-                while (creator.cCountOfPrintjobs != 0)
+                // Once the PDF is ready this waits until PDFCreator reports an empty job queue.
+                // After a timeout the job may never leave the queue, so it is not waited for.
+                while (readyState && creator.cCountOfPrintjobs != 0)
                     System.Windows.Forms.Application.DoEvents();
 
 

@@ -64,12 +64,12 @@ namespace GalveVel
             // variable.
             object fileName = fileNamePath;
             object missingType = Type.Missing;
-            // First PrintOutOld argument, Background: printing is queued and the call can return
-            // before it finishes.
-            object missingType2 = true;
+            // First PrintOutOld argument, Background: off, so the call returns only when the job is
+            // spooled and Word is not quit while it is still printing.
+            object missingType2 = false;
             // Used as the third OpenOld argument, ReadOnly, so the document opens writable. As the
             // second PrintOutOld argument, Append, it keeps output from being appended to an
-            // existing file.
+            // existing file. As the first Quit argument, SaveChanges, Word quits without a prompt.
             object missingType3 = false;
 
 
@@ -90,19 +90,24 @@ namespace GalveVel
             }
             catch (Exception ex)
             {
-                MessageBox.Show("Chyba při tisku dokumentu.", ex.Message);
+                throw new Exception("Chyba při tisku dokumentu.\n\n" + ex.Message, ex);
             }
             finally
             {
-                if (wordDocument != null)
-                    wordDocument.Save();
-
-                if (wordApplication != null)
+                try
                 {
-                    // Quitting in finally ends this editor's Word instance even after an error.
-                    // Clearing the field makes the editor single-use.
-                    wordApplication.Quit(ref missingType, ref missingType, ref missingType);
-                    wordApplication = null;
+                    if (wordDocument != null)
+                        wordDocument.Save();
+                }
+                finally
+                {
+                    if (wordApplication != null)
+                    {
+                        // Quitting in finally ends this editor's Word instance even after an error,
+                        // also one in Save. Clearing the field makes the editor single-use.
+                        wordApplication.Quit(ref missingType3, ref missingType, ref missingType);
+                        wordApplication = null;
+                    }
                 }
             }
         }
