@@ -50,52 +50,57 @@ namespace Alrelix.Lib.Merge
 			// starts from the original markers rather than already filled text.
 			File.Copy(fileTemplate, fileNameTmp, true);
 
-			// properties
-			bool isInsert = false;
-
-			// Each call loads one record, which ends at a "--" line or at end of file; the loop
-			// stops when a record has neither plain items nor tables.
-			while (data.ReadBlock())
+			try
 			{
-				// insert page if not the first time
-				if (isInsert)
+				// properties
+				bool isInsert = false;
+
+				// Each call loads one record, which ends at a "--" line or at end of file; the loop
+				// stops when a record has neither plain items nor tables.
+				while (data.ReadBlock())
 				{
-					// The first record fills the opened document itself, and only later records
-					// append another copy of the template.
-					word.InsertFile(fileNameTmp, true);
-				}
-				else
-				{
-					isInsert = true;
+					// insert page if not the first time
+					if (isInsert)
+					{
+						// The first record fills the opened document itself, and only later records
+						// append another copy of the template.
+						word.InsertFile(fileNameTmp, true);
+					}
+					else
+					{
+						isInsert = true;
+					}
+
+					// sections
+					word.InitSectionList();
+					while (word.NextSection())
+					{
+						MergeBlock(WordApp.DocumentRange.Section);
+					}
+
+					// header and footer
+					word.InitHeaderFooterList();
+					while (word.NextHeaderFooter())
+					{
+						MergeBlock(WordApp.DocumentRange.HeaderFooter);
+					}
+
+					// shapes
+					word.InitShapeList();
+					while (word.NextShape())
+					{
+						MergeBlock(WordApp.DocumentRange.Shape);
+					}
 				}
 
-				// sections
-				word.InitSectionList();
-				while (word.NextSection())
-				{
-					MergeBlock(WordApp.DocumentRange.Section);
-				}
-
-				// header and footer
-				word.InitHeaderFooterList();
-				while (word.NextHeaderFooter())
-				{
-					MergeBlock(WordApp.DocumentRange.HeaderFooter);
-				}
-
-				// shapes
-				word.InitShapeList();
-				while (word.NextShape())
-				{
-					MergeBlock(WordApp.DocumentRange.Shape);
-				}
+				// document modification
+				DocumentModify();
 			}
-
-			// document modification
-			DocumentModify();
-
-			// delete temporary file
-			File.Delete(fileNameTmp);
+			finally
+			{
+				// delete temporary file
+				File.Delete(fileNameTmp);
+			}
 		}
 
 		/// <summary>
@@ -444,6 +449,7 @@ namespace Alrelix.Lib.Merge
 
 			string fileNameTmp = Path.GetTempFileName();
 			bmp.Save(fileNameTmp);
+			bmp.Dispose();
 
 			// insert
 

@@ -50,48 +50,53 @@ namespace Alrelix.Lib.Merge
 			// starts from the original markers.
 			File.Copy(fileTemplate, fileNameTmp, true);
 
-			// properties
-			bool isInsert = false;
-
-			while (data.ReadBlock())
+			try
 			{
-				// insert page if not the first time
-				if (isInsert)
+				// properties
+				bool isInsert = false;
+
+				while (data.ReadBlock())
 				{
-					word.InsertFile(fileNameTmp, true);
-				}
-				else
-				{
-					isInsert = true;
+					// insert page if not the first time
+					if (isInsert)
+					{
+						word.InsertFile(fileNameTmp, true);
+					}
+					else
+					{
+						isInsert = true;
+					}
+
+					// sections
+					word.InitSectionList();
+					while (word.NextSection())
+					{
+						MergeBlock(WriterApp.DocumentRange.Section);
+					}
+
+					// header and footer
+					word.InitHeaderFooterList();
+					while (word.NextHeaderFooter())
+					{
+						MergeBlock(WriterApp.DocumentRange.HeaderFooter);
+					}
+
+					// shapes
+					word.InitShapeList();
+					while (word.NextShape())
+					{
+						MergeBlock(WriterApp.DocumentRange.Shape);
+					}
 				}
 
-				// sections
-				word.InitSectionList();
-				while (word.NextSection())
-				{
-					MergeBlock(WriterApp.DocumentRange.Section);
-				}
-
-				// header and footer
-				word.InitHeaderFooterList();
-				while (word.NextHeaderFooter())
-				{
-					MergeBlock(WriterApp.DocumentRange.HeaderFooter);
-				}
-
-				// shapes
-				word.InitShapeList();
-				while (word.NextShape())
-				{
-					MergeBlock(WriterApp.DocumentRange.Shape);
-				}
+				// document modification
+				DocumentModify();
 			}
-
-			// document modification
-			DocumentModify();
-
-			// delete temporary file
-			File.Delete(fileNameTmp);
+			finally
+			{
+				// delete temporary file
+				File.Delete(fileNameTmp);
+			}
 		}
 
 		/// <summary>
@@ -425,6 +430,7 @@ namespace Alrelix.Lib.Merge
 			string fileNameTmp = Path.GetTempFileName();
 			// The temporary bitmap file is left in place after it is inserted.
 			bmp.Save(fileNameTmp);
+			bmp.Dispose();
 
 			// insert
 

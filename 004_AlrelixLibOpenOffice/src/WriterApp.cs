@@ -44,8 +44,10 @@ namespace Alrelix.Lib.Open.Office
 				createInstance("com.sun.star.ucb.FileContentProvider");
 			appLoader = (XComponentLoader)xMultiServiceFactory.
 				createInstance("com.sun.star.frame.Desktop");
+			this.visible = visible;
 		}
 
+		private bool visible;
 		private string fileName;
 		/// <summary>
 		/// Holds the range from the last successful Find(section, strFind); Replace, GetString,
@@ -128,8 +130,11 @@ namespace Alrelix.Lib.Open.Office
 		{
 			XText xCellText = xTextRange.getText();
 			XTextCursor xTextCursor = xCellText.createTextCursorByRange(xTextRange);
-			// Offsets are cast to short, so values above 32767 wrap. The first goRight moves
-			// without selecting; the second extends the selection by count characters.
+			// goRight takes a short, so a longer offset is moved in steps of at most 32767. The
+			// moves to start do not select; the last goRight extends the selection by count
+			// characters.
+			for (; start > short.MaxValue; start -= short.MaxValue)
+				xTextCursor.goRight(short.MaxValue, false);
 			bool a = xTextCursor.goRight((short) start, false);
 			bool b = xTextCursor.goRight((short) count, true);
 			xTextCursor.setString(strReplace);
@@ -161,9 +166,13 @@ namespace Alrelix.Lib.Open.Office
 			string strValue;
 			XText xCellText = xTextRange.getText();
 			XTextCursor xTextCursor = xCellText.createTextCursorByRange(xTextRange);
-			bool a = xTextCursor.goRight((short) start, false);
+			bool a = true;
+			// goRight takes a short, so a longer offset is moved in steps of at most 32767.
+			for (; start > short.MaxValue; start -= short.MaxValue)
+				a = xTextCursor.goRight(short.MaxValue, false) && a;
+			a = xTextCursor.goRight((short) start, false) && a;
 			bool b = xTextCursor.goRight((short) count, true);
-			// Both moves must succeed; a partial selection near the end of the text is reported as
+			// All moves must succeed; a partial selection near the end of the text is reported as
 			// null rather than returned in shortened form.
 			if ((a == true) && (b == true))
 			{
@@ -188,7 +197,7 @@ namespace Alrelix.Lib.Open.Office
 
 			XTextTable xTable = null;
 			List<string> selCell = new List<string>();
-			while (xEnumeration.hasMoreElements())
+			while (!aa && xEnumeration.hasMoreElements())
 			{
 				Any elementAny = xEnumeration.nextElement();
 				XServiceInfo xServiceInfo = (XServiceInfo) elementAny.Value;
@@ -206,35 +215,34 @@ namespace Alrelix.Lib.Open.Office
 						XCell xCell = xTable.getCellByName(cellNames[i]);
 						XText xText = (XText) xCell;
 						// Cells are compared with the text of the current found range. From the
-						// first matching cell onward, every later cell name in the table is
-						// collected, so the selection runs to the end of the table and not just to
-						// the end of that row.
+						// first matching cell onward, the cell names of that row are collected.
 						if (xText.getString() == xTextCursor.getString())
 						{
 							aa = true;
 						}
 						if (aa)
 						{
+							if (selCell.Count > 0 && TableCell.GetRow(cellNames[i]) != TableCell.GetRow(selCell[0]))
+								break;
 							selCell.Add(cellNames[i]);
 						}
 					}
 				}
 
 			}
-            // xTable is the last table met in the document, not necessarily the one that held the
-            // match. selCell only reflects that last table as well, because it is cleared for each
-            // table.
-            if (xTable != null)
+            // The enumeration stops at the table that held the match; selCell holds the cells of
+            // the matched row.
+            if (aa)
             {
                 XTableRows xTableRows = xTable.getRows();
                 // A value of 3 inserts two rows, giving three rows that carry the template text. A
                 // value of 0 or 1 inserts none.
                 for (int i = 0; i < tableRows - 1; i++)
                 {
-                    // Every new row goes in at index 1, so the row below the first one is pushed
-                    // down each time. The copy loop then reads each selected cell and writes its
-                    // text one row lower, which fills the freshly inserted row.
-                    xTableRows.insertByIndex(1, 1);
+                    // Every new row goes in right below the matched row (its 1-based number is the
+                    // 0-based index after it). The copy loop then reads each selected cell and
+                    // writes its text one row lower, which fills the freshly inserted row.
+                    xTableRows.insertByIndex(TableCell.GetRow(selCell[0]), 1);
                     for (int j = 0; j < selCell.Count; j++)
                     {
                         XCell xCell = xTable.getCellByName(selCell[j]);
@@ -283,9 +291,10 @@ namespace Alrelix.Lib.Open.Office
 
             if (konec == true)
             {
-                // Extends the cursor from the found range to the end of the text, so the inserted
-                // file replaces everything from the match onward.
-                xTextCursor.gotoEnd(true);
+                // Puts the cursor at the end of the document text, so the inserted file goes after
+                // everything there.
+                xTextCursor = writerDocument.getText().createTextCursor();
+                xTextCursor.gotoEnd(false);
             }
             XDocumentInsertable xDocumentInsertable = (XDocumentInsertable) xTextCursor;
 
@@ -329,6 +338,7 @@ namespace Alrelix.Lib.Open.Office
 			PropertyValue[] loadProps = new PropertyValue[0];
 			writerDocument = (XTextDocument)appLoader.loadComponentFromURL
 				(strURLFileName, "_blank", 0, loadProps);
+			SetVisible(visible);
 		}
 
 		public void Open()

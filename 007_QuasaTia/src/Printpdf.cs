@@ -29,6 +29,7 @@ namespace QuasaTia
                     {
                         gsPathValue = key.GetValue(s).ToString();
                     }
+                    key.Close();
                 }
 
                 // Written only when UNO_PATH was unset. If the registry key is missing, null is
@@ -70,16 +71,26 @@ namespace QuasaTia
             string inputFile = "file:///" + filename.Replace('\\', '/');
             string outputFile = "file:///" + filenameoutput.Replace('\\', '/');
             XComponent xComponent = xComponentLoader.loadComponentFromURL(inputFile, "_blank", 0, propertyValue);
+            if (xComponent == null)
+            {
+                MessageBox.Show("Soubor " + filename + " nelze otevřít.", "Chyba", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
 
             PropertyValue[] docProps = new PropertyValue[1];
             docProps[0] = new PropertyValue();
             docProps[0].Name = "FilterName";
             // The Writer PDF filter is always used, whatever the input type.
             docProps[0].Value = new Any("writer_pdf_Export");
-            ((XStorable)xComponent).storeToURL(outputFile, docProps);
-
-            // Closes the loaded document so it is not left open in the office process.
-            xComponent.dispose();
+            try
+            {
+                ((XStorable)xComponent).storeToURL(outputFile, docProps);
+            }
+            finally
+            {
+                // Closes the loaded document so it is not left open in the office process.
+                xComponent.dispose();
+            }
         }
 
         #endregion

@@ -128,6 +128,7 @@ namespace unoidl.com.sun.star.text
 
 	public interface XText : XTextRange
 	{
+		XTextCursor createTextCursor();
 		XTextCursor createTextCursorByRange(XTextRange range);
 		void insertTextContent(XTextRange range, XTextContent content, bool absorb);
 		void insertControlCharacter(XTextRange range, short character, bool absorb);

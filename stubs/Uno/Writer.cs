@@ -205,6 +205,8 @@ namespace Stubs.Uno
 		public string getString() => doc.Text.Substring(Start, End - Start);
 		public void setString(string text) => doc.Edit(Start, End, text);
 
+		public XTextCursor createTextCursor() => new Cursor(doc, this, Start, Start);
+
 		public XTextCursor createTextCursorByRange(XTextRange range)
 		{
 			var r = (Range)range;

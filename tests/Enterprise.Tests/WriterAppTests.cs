@@ -64,6 +64,19 @@ namespace Enterprise.Tests
             Assert.Equal(new[] { "Dopis pro [1] a {vlozka} zde", "[T11]\t[T12]", "[T11]\t[T12]", "[T11]\t[T12]", "Strana [P] dva #poznamka", "" }, Saved());
         }
 
+        [Theory]
+        [InlineData("[T11]\t[T12]\nmezi\nA\tB", "[T11]\t[T12]\n[T11]\t[T12]\nmezi\nA\tB\n")]  // not the last table
+        [InlineData("Zbozi\tCena\n[T11]\t[T12]", "Zbozi\tCena\n[T11]\t[T12]\n[T11]\t[T12]\n")]  // below a header row
+        [InlineData("[T11]\t[T12]\nCelkem\t[13]", "[T11]\t[T12]\n[T11]\t[T12]\nCelkem\t[13]\n")] // above another row
+        public void TableCopiesOnlyTheMatchedRow(string text, string expected)
+        {
+            File.WriteAllText(doc, text);
+            w.Open(doc);
+            w.Find(Range.Section, @"\[T11\]");
+            w.Table(2);
+            Assert.Equal(expected, string.Join("\n", Saved()));
+        }
+
         [Fact]
         public void NewPageStartsSecondPage()
         {
@@ -75,14 +88,13 @@ namespace Enterprise.Tests
         }
 
         [Theory]
-        [InlineData(true, "Dopis pro [1]Vlozeno")]
-        [InlineData(false, "Dopis pro Vlozeno a {vlozka} zde")]
-        public void InsertFile(bool konec, string first)
+        [InlineData(true, "Dopis pro [1] a {vlozka} zde", "Strana [P] dva #poznamkaVlozeno")]
+        [InlineData(false, "Dopis pro Vlozeno a {vlozka} zde", "Strana [P] dva #poznamka")]
+        public void InsertFile(bool konec, string first, string last)
         {
             w.Find(Range.Section, @"\[1\]");
             w.InsertFile(Programs.Data("writer-insert.txt"), konec);
-            Assert.Equal(first, Saved()[0]);
-            Assert.Equal(konec ? 2 : 4, Saved().Length);
+            Assert.Equal(new[] { first, "[T11]\t[T12]", last, "" }, Saved());
         }
 
         [Theory]
