@@ -62,6 +62,7 @@ namespace Alrelix.Lib.Drawing
 			switch (code)
 			{
 				case Code.code39:
+					text = barCode;
 					// A '*' the caller already supplied is kept and not doubled. '*' is in the
 					// table, so such input passes the check above.
 					if (!barCode.StartsWith("*"))
@@ -313,6 +314,8 @@ namespace Alrelix.Lib.Drawing
 			Bitmap img = new Bitmap(1, 1);
 			Graphics gg = Graphics.FromImage(img);
 			SizeF sizeText = gg.MeasureString(text, font);
+			gg.Dispose();
+			img.Dispose();
 
 			int width = leftMargin + rightMargin;
 			foreach (char c in code)
@@ -351,6 +354,7 @@ namespace Alrelix.Lib.Drawing
 				int textY = topMargin + barCodeHeight + codeToTextGapHeight;
 				g.DrawString(text, font, brush, textX, textY);
 			}
+			g.Dispose();
 			return img;
 		}
 
