@@ -249,7 +249,7 @@ namespace EvsaNix
 		private void twain_Transfer (ArrayList pics)
 		{
 			for (int ii=0; ii<pics.Count;ii++) {
-				string tempFile = Path.GetTempFileName () + ".bmp";
+				string tempFile = Path.GetTempFileName ();
 				// Every image after the first is appended, so a feeder batch of three sheets goes
 				// into one PDF, not three overwrites.
 				if (ii > 0){
@@ -300,6 +300,7 @@ namespace EvsaNix
 			twain.yResolution = (short)comboBoxResolution.SelectedValue;
 			twain.scanGui = checkBoxGui.Checked;
 			twain.Acquire ();
+			File.Delete (twain.ImageFile);
 		}
 
 		private void MainForm_Next ()
