@@ -142,25 +142,40 @@ namespace Alrelix.Lib.Microsoft.Office
         }
 
         /// <summary>
-        /// The cell's current value is read as a string, parsed as a decimal and written back as a
-        /// number, so the format applies to a numeric value. An empty cell becomes 0.
+        /// The cell's current value is converted to a decimal and written back as a number, so the
+        /// format applies to a numeric value. An empty cell becomes 0. In a range of several cells
+        /// each number held as text becomes a number, and the other cells keep their values.
         /// </summary>
         public void Format(string range, string format)
         {
             if (format != null)
             {
                 decimal value = 0;
-                // This cast works only for text cells; a cell that already holds a number makes it
-                // throw. A multi-cell range also fails here.
-                string val = (string)excelWorkSheet.get_Range(range, Missing.Value).Value2;
-                if (val != null)
+                // A single cell gives its value (text, a number or null), a range of several cells
+                // an array of them.
+                object val = excelWorkSheet.get_Range(range, Missing.Value).Value2;
+                object[,] cells = val as object[,];
+                if (cells != null)
+                {
+                    for (int row = cells.GetLowerBound(0); row <= cells.GetUpperBound(0); row++)
+                    {
+                        for (int col = cells.GetLowerBound(1); col <= cells.GetUpperBound(1); col++)
+                        {
+                            if (cells[row, col] is string && decimal.TryParse((string)cells[row, col], out value))
+                            {
+                                cells[row, col] = value;
+                            }
+                        }
+                    }
+                }
+                else if (val != null)
                 {
                     // Parsing uses the current culture, so "1,5" and "1.5" are read differently
                     // depending on locale.
-                    value = decimal.Parse(val);
+                    value = Convert.ToDecimal(val);
                 }
 
-                excelWorkSheet.get_Range(range, Missing.Value).Value2 = value;
+                excelWorkSheet.get_Range(range, Missing.Value).Value2 = cells ?? (object)value;
                 excelWorkSheet.get_Range(range, Missing.Value).NumberFormat = format;
             }
         }

@@ -38,14 +38,13 @@ namespace SyroTix
         }
 
         /// <summary>
-        /// Returns the result for the last argument only: a trailing "/?" or an unknown switch
-        /// makes it false even when earlier values were read. A switch given as the last argument,
-        /// with no value after it, throws IndexOutOfRangeException.
+        /// Returns false when there is no argument, or when any argument is "/?", an unknown switch
+        /// or a switch given as the last argument with no value after it.
         /// </summary>
         public static bool Read()
         {
-            bool read = false;
             string[] data = Environment.GetCommandLineArgs();
+            bool read = data.Length > 1;
 
             // Index 0 is the program path.
             for (int count = 1; count != data.Length; count++)
@@ -53,9 +52,9 @@ namespace SyroTix
                 switch (data[count])
                 {
                     case ("/?"): read = false; break;
-                    case ("/source"): source = data[++count]; read = true; break;
-                    case ("/target"): target = data[++count]; read = true; break;
-                    case ("/format"): format = data[++count]; read = true; break;
+                    case ("/source"): if (count + 1 < data.Length) source = data[++count]; else read = false; break;
+                    case ("/target"): if (count + 1 < data.Length) target = data[++count]; else read = false; break;
+                    case ("/format"): if (count + 1 < data.Length) format = data[++count]; else read = false; break;
                     default: read = false; break;
                 }
             }   

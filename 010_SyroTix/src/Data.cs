@@ -104,6 +104,8 @@ namespace SyroTix
             // With no resolver, external DTDs and entities are not fetched while the file is
             // parsed.
             reader.XmlResolver = null;
+            // The reader is closed when the walk ends, also when it throws.
+            using (reader)
             while (reader.Read())
             {
                 switch (reader.NodeType)
@@ -226,6 +228,10 @@ namespace SyroTix
                                 table.att = att;
 
                                 page = DataLib.InitPage();
+                                // A section left out stays empty, not the previous table's.
+                                t.row = new List<DataLib.Row>();
+                                h.row = new List<DataLib.Row>();
+                                rs.row = new List<DataLib.Row>();
                                 break;
 
                             case "titles": break;

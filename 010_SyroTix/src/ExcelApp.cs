@@ -157,9 +157,10 @@ namespace SyroTix
         #region STYLE
 
         /// <summary>
-        /// Turns the top-left value into a decimal before setting NumberFormat, so the format
-        /// applies to a number and not to text. An empty cell becomes 0, and non-numeric text makes
-        /// decimal.Parse throw.
+        /// Turns the value into a decimal before setting NumberFormat, so the format applies to a
+        /// number and not to text. An empty cell becomes 0, and non-numeric text makes the
+        /// conversion throw. In a range of several cells each number held as text becomes a
+        /// number, and the other cells keep their values.
         /// </summary>
         public void Format(string range, string format)
         {
@@ -167,12 +168,26 @@ namespace SyroTix
             {
                 decimal temp = 0;
 
-                string formatCell = (string)excelWorkSheet.Range[range, System.Reflection.Missing.Value].Value2;
-                if (formatCell != null)
+                object formatCell = excelWorkSheet.Range[range, System.Reflection.Missing.Value].Value2;
+                object[,] cells = formatCell as object[,];
+                if (cells != null)
                 {
-                    temp = decimal.Parse(formatCell);
+                    for (int row = cells.GetLowerBound(0); row <= cells.GetUpperBound(0); row++)
+                    {
+                        for (int col = cells.GetLowerBound(1); col <= cells.GetUpperBound(1); col++)
+                        {
+                            if ((cells[row, col] is string) && decimal.TryParse((string)cells[row, col], out temp))
+                            {
+                                cells[row, col] = temp;
+                            }
+                        }
+                    }
                 }
-                excelWorkSheet.Range[range, System.Reflection.Missing.Value].Value2 = temp;
+                else if (formatCell != null)
+                {
+                    temp = Convert.ToDecimal(formatCell);
+                }
+                excelWorkSheet.Range[range, System.Reflection.Missing.Value].Value2 = cells ?? (object)temp;
 
                 excelWorkSheet.Range[range, System.Reflection.Missing.Value].NumberFormat = format;
             }

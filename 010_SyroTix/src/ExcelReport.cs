@@ -73,6 +73,8 @@ namespace SyroTix
             // Anything outside 10000 rows or 100 columns throws IndexOutOfRangeException.
             string[,] pole = new string[10000, 100]; //maximální rozsah tabulky je 10000 řádků a stovka sloupců
             int row = 0; int col = 0; int ukazatel = 0;
+            // The widest row gives the number of columns written.
+            int maxCol = 0;
             
             for (row = 0; row < table.title.row.Count; row++)
             {
@@ -80,6 +82,7 @@ namespace SyroTix
                 {
                     pole[ukazatel + row, col] = table.title.row[row].column[col].text;
                 }
+                maxCol = Math.Max(maxCol, col);
             }
             ukazatel = ukazatel + row;
 
@@ -89,6 +92,7 @@ namespace SyroTix
                 {
                     pole[ukazatel + row, col] = table.header.row[row].column[col].text;
                 }
+                maxCol = Math.Max(maxCol, col);
             }
             ukazatel = ukazatel + row;
 
@@ -98,11 +102,12 @@ namespace SyroTix
                 {
                     pole[ukazatel + row, col] = table.rows.row[row].column[col].text;
                 }
+                maxCol = Math.Max(maxCol, col);
             }
             ukazatel = ukazatel + row;
             
             excelApp.SheetAdd(table.att.title);
-            excelApp.CellAdd(excelApp.Range(1, 1, ukazatel, col), pole);
+            excelApp.CellAdd(excelApp.Range(1, 1, ukazatel, maxCol), pole);
         }
 
         private void FillMerge(int index)
@@ -135,9 +140,12 @@ namespace SyroTix
                 }
             }
 
-            // This autofits the columns spanned by the first body row, so a table with no body
-            // rows throws here.
-            excelApp.AutoFit(excelApp.Range(1, 1, 1, table.rows.row[0].column.Count));
+            // This autofits the columns spanned by the first body row; a table with no body rows
+            // is left as it is.
+            if (table.rows.row.Count > 0)
+            {
+                excelApp.AutoFit(excelApp.Range(1, 1, 1, table.rows.row[0].column.Count));
+            }
         }
 
         private void FillStyle(int index)
@@ -199,7 +207,7 @@ namespace SyroTix
             
             if ((att.height != null) && (att.height.Length > 0))
             {
-                excelApp.RowHeight(excelApp.Range(row + 1, 1, row + 1, countCol + 1), att.height);
+                excelApp.RowHeight(excelApp.Range(row + 1, 1, row + 1, countCol), att.height);
             }
 
             InsertStyle(row + 1, 1, row + 1, countCol, att.style);

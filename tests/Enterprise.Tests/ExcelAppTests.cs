@@ -108,6 +108,27 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void FormatOnANumberAndOnARangeKeepsEachValue()
+        {
+            string path = Temp();
+            var app = new ExcelApp(false);
+            app.Open(null);
+            app.SheetAdd("Data");
+            app.CellAdd(app.Range(1, 1, 1, 2), new[,] { { "1234", "5" } });
+            app.Format("A1:B1", "#,##0.00");
+            app.Format("A1", "0.0");
+            app.Save(path);
+            app.Quit();
+            try
+            {
+                var s1 = Xls.Sheets(path)[0];
+                Assert.Equal(new[] { "1234", "5" }, new[] { Xls.Value(s1, 1, 1), Xls.Value(s1, 1, 2) });
+                Assert.Equal(new[] { "0.0", "#,##0.00" }, new[] { Xls.Style(s1, 1, 1, "NumberFormat", "Format"), Xls.Style(s1, 1, 2, "NumberFormat", "Format") });
+            }
+            finally { File.Delete(path); }
+        }
+
+        [Fact]
         public void SheetAddGoesBeforeTheLastAddedAndSheetDeleteCountsFromOne()
         {
             string path = Temp();

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using SyroTix;
 using Xunit;
 
@@ -10,6 +11,22 @@ namespace Enterprise.Tests
     public class SyroTixTests
     {
         static readonly string Template = Programs.Data("syrotix-template.xml");
+
+        // Makes the workbook of a template with these tables and the style "cena" (a number
+        // format) as the program does, and reads its sheets back.
+        static XElement[] Report(string tables)
+        {
+            string source = Path.GetTempFileName(), target = source + ".xls";
+            File.WriteAllText(source, "<report><styles><style name=\"cena\"><format>#,##0.00</format></style></styles><tables>" + tables + "</tables></report>");
+            try
+            {
+                var report = new ExcelReport(source);
+                report.Fill();
+                report.Save(target);
+                return Xls.Sheets(target);
+            }
+            finally { File.Delete(source); File.Delete(target); }
+        }
 
         [Fact]
         public void DataReadsStylesTablesAndPages()
@@ -93,6 +110,53 @@ namespace Enterprise.Tests
                 Assert.Empty(sheets[1].Descendants(Xls.X + "FitToPage"));
             }
             finally { File.Delete(target); }
+        }
+
+        [Fact]
+        public void ReadLeavesTheTemplateClosed()
+        {
+            new Data().Read(Template);
+            // Mono, as Windows, opens no file for sole use while another handle holds it.
+            File.Open(Template, FileMode.Open, FileAccess.Read, FileShare.None).Dispose();
+        }
+
+        [Fact]
+        public void SwitchWithoutValueShowsTheHelp()
+        {
+            // The help waits for its OK until the run is stopped (-1).
+            Assert.Equal(-1, Programs.Run("010_SyroTix", "SyroTix.exe", "/source", 15000));
+        }
+
+        [Fact]
+        public void TableWithoutTitleAndHeaderTakesNoneFromTheTableBefore()
+        {
+            var sheets = Report("<table title=\"A\"><title><row><column>Nadpis</column></row></title><header></header><rows><row><column>a</column></row></rows></table>"
+                + "<table title=\"B\"><rows><row><column>b</column></row></rows></table>");
+            Assert.Equal("b", Xls.Value(sheets[1], 1, 1));
+        }
+
+        [Fact]
+        public void NarrowLastRowKeepsTheWiderRowsValues()
+        {
+            var sheet = Report("<table title=\"A\"><title></title><header></header><rows><row><column>a</column><column>b</column></row><row><column>c</column></row></rows></table>")[0];
+            Assert.Equal("b", Xls.Value(sheet, 1, 2));
+        }
+
+        [Fact]
+        public void TableWithoutBodyRowsIsWritten()
+        {
+            var sheet = Report("<table title=\"A\"><title></title><header><row><column>Autor</column></row></header><rows></rows></table>")[0];
+            Assert.Equal("Autor", Xls.Value(sheet, 1, 1));
+        }
+
+        [Fact]
+        public void RowStyleWithFormatMakesNumbersOfItsCellsAndKeepsText()
+        {
+            // The row's style formats A1:B1, then the cell's style B1 again, which then holds a number.
+            var sheet = Report("<table title=\"A\"><title></title><header></header><rows><row style=\"cena\"><column>Celkem</column><column style=\"cena\">310</column></row></rows></table>")[0];
+            Assert.Equal(new[] { "Celkem", "310" }, new[] { Xls.Value(sheet, 1, 1), Xls.Value(sheet, 1, 2) });
+            Assert.Equal("Number", (string)Xls.Cell(sheet, 1, 2).Element(Xls.Ss + "Data").Attribute(Xls.Ss + "Type"));
+            Assert.Equal("#,##0.00", Xls.Style(sheet, 1, 2, "NumberFormat", "Format"));
         }
     }
 }
