@@ -43,8 +43,7 @@ namespace ZaldaNia
 			bool ok = true;
 			string[] args = Environment.GetCommandLineArgs();
 
- 			// Index 0 of GetCommandLineArgs is the program path, so parsing starts at 1. The !=
- 			// test means the loop can pass the end if the last switch consumes one more value.
+ 			// Index 0 of GetCommandLineArgs is the program path, so parsing starts at 1.
  			for (int x=1; x != args.Length; x++)
 			{
 				switch (args[x])
@@ -55,20 +54,32 @@ namespace ZaldaNia
 
 					case "/dir"	:
 						 // The switch takes the next argument as its value and skips it; a
-						 // trailing switch with no value throws IndexOutOfRangeException.
-						 dir = args[++x];
+						 // trailing switch with no value makes the result false.
+						 if (x + 1 < args.Length)
+							 dir = args[++x];
+						 else
+							 ok = false;
 						break;
 
 					case "/source":
-						 source = args[++x];
+						 if (x + 1 < args.Length)
+							 source = args[++x];
+						 else
+							 ok = false;
 						break;
 
 					case "/target":
-						 target =  args[++x];
+						 if (x + 1 < args.Length)
+							 target =  args[++x];
+						 else
+							 ok = false;
 						break;
 
 					case "/template":
-						 template =  args[++x];
+						 if (x + 1 < args.Length)
+							 template =  args[++x];
+						 else
+							 ok = false;
 						break;
 
 					// An unknown argument makes the result false but parsing continues.

@@ -50,5 +50,12 @@ namespace Enterprise.Tests
             // The [F6] picture and the [X8] barcode of the first record; the second has neither.
             Assert.Equal(2, Regex.Matches(Pdf.Content(pdf), @"/img\d+ Do").Count);
         }
+
+        [Fact]
+        public void ZaldaNiaSwitchWithoutValueShowsTheHelp()
+        {
+            // The help waits for its OK until the run is stopped (-1).
+            Assert.Equal(-1, Programs.Run("009_ZaldaNia", "ZaldaNia.exe", "/source x /dir", 15000));
+        }
     }
 }
