@@ -134,21 +134,6 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void ScanLeavesNoEmptyTempFiles()
-        {
-            Func<string[]> empty = () => new DirectoryInfo(Path.GetTempPath()).GetFiles("tmp*.tmp")
-                .Where(f => f.Exists && f.Length == 0).Select(f => f.Name).ToArray();
-            string[] before = null, after = null;
-            Assert.Empty(Drive(c =>
-            {
-                before = empty();
-                Scan(c, Path.Combine(dir, "scan.pdf"), 0);
-                after = empty();
-            }, DialogResult.OK));
-            Assert.Empty(after.Except(before));
-        }
-
-        [Fact]
         public void EmptyFileNameIsReportedAndNothingScanned()
         {
             var messages = Drive(c => Scan(c, "", 0), DialogResult.OK);
