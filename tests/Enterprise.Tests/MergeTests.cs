@@ -21,7 +21,7 @@ namespace Enterprise.Tests
 
         [Theory]
         [InlineData("013_AlrelixWordMerge", "AlrelixWordMerge.exe", "merged.txt")]
-        [InlineData("009_ZaldaNia", "ZaldaNia.exe", "merged.rtf")]
+        [InlineData("ZaldaNia", "ZaldaNia.exe", "merged.rtf")]
         public void FillsEveryRecordOfTheTemplate(string part, string exe, string target)
         {
             string text = File.ReadAllText(Merge(part, exe, target));
@@ -41,7 +41,7 @@ namespace Enterprise.Tests
 
         [Theory]
         [InlineData("013_AlrelixWordMerge", "AlrelixWordMerge.exe")]
-        [InlineData("009_ZaldaNia", "ZaldaNia.exe")]
+        [InlineData("ZaldaNia", "ZaldaNia.exe")]
         public void PdfHoldsPicturesAndBarcode(string part, string exe)
         {
             string pdf = Merge(part, exe, "merged.pdf");
@@ -55,7 +55,7 @@ namespace Enterprise.Tests
         public void ZaldaNiaSwitchWithoutValueShowsTheHelp()
         {
             // The help waits for its OK until the run is stopped (-1).
-            Assert.Equal(-1, Programs.Run("009_ZaldaNia", "ZaldaNia.exe", "/source x /dir", 15000));
+            Assert.Equal(-1, Programs.Run("ZaldaNia", "ZaldaNia.exe", "/source x /dir", 15000));
         }
     }
 }
