@@ -73,7 +73,7 @@ namespace Enterprise.Tests
             string target = Path.Combine(Path.GetTempPath(), "syrotix-" + Guid.NewGuid().ToString("N") + ".xls");
             try
             {
-                Assert.Equal(0, Programs.Run("010_SyroTix", "SyroTix.exe", "/source \"" + Template + "\" /target \"" + target + "\"", 60000));
+                Assert.Equal(0, Programs.Run("SyroTix", "SyroTix.exe", "/source \"" + Template + "\" /target \"" + target + "\"", 60000));
                 var sheets = Xls.Sheets(target);
                 Assert.Equal(new[] { "Knihy", "Časopisy" }, sheets.Take(2).Select(s => (string)s.Attribute(Xls.Ss + "Name")));
                 var s1 = sheets[0];
@@ -124,7 +124,7 @@ namespace Enterprise.Tests
         public void SwitchWithoutValueShowsTheHelp()
         {
             // The help waits for its OK until the run is stopped (-1).
-            Assert.Equal(-1, Programs.Run("010_SyroTix", "SyroTix.exe", "/source", 15000));
+            Assert.Equal(-1, Programs.Run("SyroTix", "SyroTix.exe", "/source", 15000));
         }
 
         [Fact]
