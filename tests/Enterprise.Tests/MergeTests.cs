@@ -20,7 +20,7 @@ namespace Enterprise.Tests
         }
 
         [Theory]
-        [InlineData("013_AlrelixWordMerge", "AlrelixWordMerge.exe", "merged.txt")]
+        [InlineData("AlrelixWordMerge", "AlrelixWordMerge.exe", "merged.txt")]
         [InlineData("ZaldaNia", "ZaldaNia.exe", "merged.rtf")]
         public void FillsEveryRecordOfTheTemplate(string part, string exe, string target)
         {
@@ -40,7 +40,7 @@ namespace Enterprise.Tests
         }
 
         [Theory]
-        [InlineData("013_AlrelixWordMerge", "AlrelixWordMerge.exe")]
+        [InlineData("AlrelixWordMerge", "AlrelixWordMerge.exe")]
         [InlineData("ZaldaNia", "ZaldaNia.exe")]
         public void PdfHoldsPicturesAndBarcode(string part, string exe)
         {
