@@ -25,20 +25,20 @@ namespace AldaVel
         static public bool Read()
         {
             bool ok = true;
-            string[] sC = Environment.GetCommandLineArgs();
+            string[] args = Environment.GetCommandLineArgs();
             // Index 0 is the program path. The guard below ensures i is at most Length-1 after
             // ++i, so != cannot be skipped over.
-            for (int i = 1; i != sC.Length; i++)
+            for (int i = 1; i != args.Length; i++)
             {
                 // Any token other than "/?" in last position has no value after it, so parsing
-                // stops here. This also keeps sC[++i] below from reading past the end.
-                if (sC[i] != "/?" && i + 1 == sC.Length)
+                // stops here. This also keeps args[++i] below from reading past the end.
+                if (args[i] != "/?" && i + 1 == args.Length)
                 {
                     ok = false;
                     break;
                 }
 
-                switch (sC[i])
+                switch (args[i])
                 {
                     // Shows help but keeps parsing, and Read still returns false.
                     case "/?":
@@ -47,27 +47,27 @@ namespace AldaVel
                         break;
 
                     case "/katastr":
-                        katastr = sC[++i];
+                        katastr = args[++i];
                         break;
 
                     case "/parcela":
-                        parcela = sC[++i];
+                        parcela = args[++i];
                         break;
 
                     case "/podlomeni":
-                        podlomeni = sC[++i];
+                        podlomeni = args[++i];
                         break;
 
                     case "/typ":
-                        typ = sC[++i];
+                        typ = args[++i];
                         break;
 
                     case "/druh":
-                        druh = sC[++i];
+                        druh = args[++i];
                         break;
 
                     case "/puvod":
-                        puvod = sC[++i];
+                        puvod = args[++i];
                         break;
 
                     // An unknown token fails the result, but parsing continues with the next
