@@ -16,9 +16,8 @@ namespace QuasaTia
 
         public PrintPDF()
         {
-            string gsPathValue = null;
-            gsPathValue = System.Environment.GetEnvironmentVariable("UNO_PATH");
-            if (gsPathValue == null)
+            string unoPath = System.Environment.GetEnvironmentVariable("UNO_PATH");
+            if (unoPath == null)
             {
                 RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\OpenOffice.org\\UNO\\InstallPath", false);
 
@@ -27,14 +26,14 @@ namespace QuasaTia
                     // Each value overwrites the last, so the value listed last under the key wins.
                     foreach (string s in key.GetValueNames())
                     {
-                        gsPathValue = key.GetValue(s).ToString();
+                        unoPath = key.GetValue(s).ToString();
                     }
                     key.Close();
                 }
 
                 // Written only when UNO_PATH was unset. If the registry key is missing, null is
                 // written, and the bootstrap below may fail with an SEHException.
-                System.Environment.SetEnvironmentVariable("UNO_PATH", gsPathValue);
+                System.Environment.SetEnvironmentVariable("UNO_PATH", unoPath);
             }
         }
 
