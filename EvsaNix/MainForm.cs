@@ -12,35 +12,35 @@ namespace EvsaNix
 	public class MainForm : Form
 	{
 		private delegate void NextHandler();
-		private NextHandler c;
+		private NextHandler next;
 		/// <summary>
 		/// Custom accessors keep subscription lock-free: each one swaps the combined delegate in
-		/// with CompareExchange and retries if another thread changed c between the read and the
+		/// with CompareExchange and retries if another thread changed next between the read and the
 		/// swap.
 		/// </summary>
 		private event NextHandler Next
 		{
 			add
 			{
-				NextHandler handler = this.c;
+				NextHandler handler = this.next;
 				NextHandler handler2;
 				do
 				{
 					handler2 = handler;
 					NextHandler value2 = (NextHandler)Delegate.Combine(handler2, value);
-					handler = Interlocked.CompareExchange(ref this.c, value2, handler2);
+					handler = Interlocked.CompareExchange(ref this.next, value2, handler2);
 				}
 				while (handler != handler2);
 			}
 			remove
 			{
-				NextHandler handler = this.c;
+				NextHandler handler = this.next;
 				NextHandler handler2;
 				do
 				{
 					handler2 = handler;
 					NextHandler value2 = (NextHandler)Delegate.Remove(handler2, value);
-					handler = Interlocked.CompareExchange(ref this.c, value2, handler2);
+					handler = Interlocked.CompareExchange(ref this.next, value2, handler2);
 				}
 				while (handler != handler2);
 			}
@@ -269,9 +269,9 @@ namespace EvsaNix
 			// For "more pages" and "add page" (index 1 or 2) the next scan always appends, and
 			// MainForm_Next asks whether to scan again; a single PDF resets nextPage so the next
 			// click starts fresh.
-			if (c != null && comboBoxDocType.SelectedIndex>0) {
+			if (next != null && comboBoxDocType.SelectedIndex>0) {
 				nextPage = true;
-				c ();
+				next ();
 			} else {
 				nextPage = false;
 			}
