@@ -22,27 +22,27 @@ namespace EvsaNix
 		{
 			add
 			{
-				NextHandler handler = this.next;
-				NextHandler handler2;
+				NextHandler current = this.next;
+				NextHandler previous;
 				do
 				{
-					handler2 = handler;
-					NextHandler value2 = (NextHandler)Delegate.Combine(handler2, value);
-					handler = Interlocked.CompareExchange(ref this.next, value2, handler2);
+					previous = current;
+					NextHandler updated = (NextHandler)Delegate.Combine(previous, value);
+					current = Interlocked.CompareExchange(ref this.next, updated, previous);
 				}
-				while (handler != handler2);
+				while (current != previous);
 			}
 			remove
 			{
-				NextHandler handler = this.next;
-				NextHandler handler2;
+				NextHandler current = this.next;
+				NextHandler previous;
 				do
 				{
-					handler2 = handler;
-					NextHandler value2 = (NextHandler)Delegate.Remove(handler2, value);
-					handler = Interlocked.CompareExchange(ref this.next, value2, handler2);
+					previous = current;
+					NextHandler updated = (NextHandler)Delegate.Remove(previous, value);
+					current = Interlocked.CompareExchange(ref this.next, updated, previous);
 				}
-				while (handler != handler2);
+				while (current != previous);
 			}
 		}
 		private bool nextPage;
