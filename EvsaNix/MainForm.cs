@@ -290,8 +290,8 @@ namespace EvsaNix
 				new EvsaNix.TransferHandler (twain_Transfer);
 			// Glass is 0 and both feeder modes are 1; two-sided feeding is carried only by the
 			// separate duplex flag.
-			twain.scanFrom = (short)((short)comboBoxScanFrom.SelectedValue == 0 ? (short)0 : (short)1);
-			twain.duplex   = (short)((short)comboBoxScanFrom.SelectedValue == 2 ? (short)1 : (short)0);
+			twain.scanFrom = (short)comboBoxScanFrom.SelectedValue == 0 ? (short)0 : (short)1;
+			twain.duplex   = (short)comboBoxScanFrom.SelectedValue == 2 ? (short)1 : (short)0;
 			// Unboxing straight to short succeeds only while the enum's underlying type is short;
 			// otherwise it throws InvalidCastException.
 			twain.pixelType = (short)comboBoxPixelType.SelectedValue;
