@@ -12,37 +12,37 @@ namespace EvsaNix
 	public class MainForm : Form
 	{
 		private delegate void NextHandler();
-		private NextHandler c;
+		private NextHandler next;
 		/// <summary>
 		/// Custom accessors keep subscription lock-free: each one swaps the combined delegate in
-		/// with CompareExchange and retries if another thread changed c between the read and the
+		/// with CompareExchange and retries if another thread changed next between the read and the
 		/// swap.
 		/// </summary>
 		private event NextHandler Next
 		{
 			add
 			{
-				NextHandler handler = this.c;
-				NextHandler handler2;
+				NextHandler current = this.next;
+				NextHandler previous;
 				do
 				{
-					handler2 = handler;
-					NextHandler value2 = (NextHandler)Delegate.Combine(handler2, value);
-					handler = Interlocked.CompareExchange(ref this.c, value2, handler2);
+					previous = current;
+					NextHandler updated = (NextHandler)Delegate.Combine(previous, value);
+					current = Interlocked.CompareExchange(ref this.next, updated, previous);
 				}
-				while (handler != handler2);
+				while (current != previous);
 			}
 			remove
 			{
-				NextHandler handler = this.c;
-				NextHandler handler2;
+				NextHandler current = this.next;
+				NextHandler previous;
 				do
 				{
-					handler2 = handler;
-					NextHandler value2 = (NextHandler)Delegate.Remove(handler2, value);
-					handler = Interlocked.CompareExchange(ref this.c, value2, handler2);
+					previous = current;
+					NextHandler updated = (NextHandler)Delegate.Remove(previous, value);
+					current = Interlocked.CompareExchange(ref this.next, updated, previous);
 				}
-				while (handler != handler2);
+				while (current != previous);
 			}
 		}
 		private bool nextPage;
@@ -269,9 +269,9 @@ namespace EvsaNix
 			// For "more pages" and "add page" (index 1 or 2) the next scan always appends, and
 			// MainForm_Next asks whether to scan again; a single PDF resets nextPage so the next
 			// click starts fresh.
-			if (c != null && comboBoxDocType.SelectedIndex>0) {
+			if (next != null && comboBoxDocType.SelectedIndex>0) {
 				nextPage = true;
-				c ();
+				next ();
 			} else {
 				nextPage = false;
 			}
@@ -290,8 +290,8 @@ namespace EvsaNix
 				new EvsaNix.TransferHandler (twain_Transfer);
 			// Glass is 0 and both feeder modes are 1; two-sided feeding is carried only by the
 			// separate duplex flag.
-			twain.scanFrom = (short)((short)comboBoxScanFrom.SelectedValue == 0 ? (short)0 : (short)1);
-			twain.duplex   = (short)((short)comboBoxScanFrom.SelectedValue == 2 ? (short)1 : (short)0);
+			twain.scanFrom = (short)comboBoxScanFrom.SelectedValue == 0 ? (short)0 : (short)1;
+			twain.duplex   = (short)comboBoxScanFrom.SelectedValue == 2 ? (short)1 : (short)0;
 			// Unboxing straight to short succeeds only while the enum's underlying type is short;
 			// otherwise it throws InvalidCastException.
 			twain.pixelType = (short)comboBoxPixelType.SelectedValue;
