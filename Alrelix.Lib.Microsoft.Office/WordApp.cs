@@ -144,10 +144,10 @@ namespace Alrelix.Lib.Microsoft.Office
 		/// <param name="fileName">Nazov dokumentu.</param>
 		public void Open(string fileName) 
 		{
-			object f = fileName;
+			object oFileName = fileName;
 			// A null or empty name creates a new blank document instead of opening a file.
 			if (fileName != null && fileName.Length > 0) {
-				this.wordDocument = this.wordApplication.Documents.Open(ref f, ref oMissing, ref oMissing, ref oMissing,
+				this.wordDocument = this.wordApplication.Documents.Open(ref oFileName, ref oMissing, ref oMissing, ref oMissing,
 				                                                        ref oMissing, ref oMissing, ref oMissing, ref oMissing,
 				                                                        ref oMissing, ref oMissing, ref oMissing, ref oMissing,
 				                                                        ref oMissing, ref oMissing, ref oMissing, ref oMissing);
@@ -252,7 +252,7 @@ namespace Alrelix.Lib.Microsoft.Office
 
                 // SaveAs takes every argument by ref, so the name and format are boxed into locals
                 // first.
-                object oFN = fileName;
+                object oFileName = fileName;
                 object fileFormat = formatFound;
                 object lockComments = Type.Missing, password = Type.Missing, addToRecentFiles = Type.Missing,
                 writePassword = Type.Missing, readOnlyRecommended = Type.Missing, embedTrueTypeFonts = Type.Missing,
@@ -261,7 +261,7 @@ namespace Alrelix.Lib.Microsoft.Office
                 lineEnding = Type.Missing, addBiDiMarks = Type.Missing;
 
 
-                this.wordDocument.SaveAs(ref oFN, ref fileFormat, ref lockComments, ref password, ref addToRecentFiles,
+                this.wordDocument.SaveAs(ref oFileName, ref fileFormat, ref lockComments, ref password, ref addToRecentFiles,
                                          ref writePassword, ref readOnlyRecommended, ref embedTrueTypeFonts,
                                          ref saveNativePictureFormat, ref saveFormsData, ref saveAsAOCELetter,
                                          ref encoding, ref insertLineBreaks, ref allowSubstitutions, ref lineEnding,
@@ -523,9 +523,9 @@ namespace Alrelix.Lib.Microsoft.Office
 			if (this.textRange.ListFormat.List != null) {
 				this.textRange.Text = GetContentFile(strFileName).Trim();
 			} else {
-				object fileName = oMissing;
-				object range = oFalse;
-				textRange.InsertFile(strFileName, ref fileName, ref range,
+				object range = oMissing;
+				object confirmConversions = oFalse;
+				textRange.InsertFile(strFileName, ref range, ref confirmConversions,
 				                     ref oMissing, ref oMissing);
 			}
 			// Headers and footers are merged only for this instance's first non-end insertion.
