@@ -187,7 +187,7 @@ namespace Alrelix.Lib.Microsoft.Office
         /// </summary>
         public void Font(string range, string name, string size, string bold, string italic, string underline)
         {
-            global::Microsoft.Office.Interop.Excel.Range r = excelWorkSheet.get_Range(range, Missing.Value) as global::Microsoft.Office.Interop.Excel.Range;
+            global::Microsoft.Office.Interop.Excel.Range r = excelWorkSheet.get_Range(range, Missing.Value);
             
             if (name != null && name.Length > 0)
             {
@@ -223,7 +223,7 @@ namespace Alrelix.Lib.Microsoft.Office
 
             if (horizontal != null)
             {
-                r = (global::Microsoft.Office.Interop.Excel.Range)excelWorkSheet.get_Range(range, Missing.Value);
+                r = excelWorkSheet.get_Range(range, Missing.Value);
                 
                 switch (horizontal)
                 {
@@ -278,7 +278,7 @@ namespace Alrelix.Lib.Microsoft.Office
         /// </summary>
         public void Color(string range, string foreground, string background)
         {         
-            global::Microsoft.Office.Interop.Excel.Range r = excelWorkSheet.get_Range(range, Missing.Value) as global::Microsoft.Office.Interop.Excel.Range;
+            global::Microsoft.Office.Interop.Excel.Range r = excelWorkSheet.get_Range(range, Missing.Value);
 
             if (background != null && background.Length > 0)
             {
@@ -295,7 +295,7 @@ namespace Alrelix.Lib.Microsoft.Office
         /// </summary>
         public void Border(string range)
         {
-            global::Microsoft.Office.Interop.Excel.Range r = excelWorkSheet.get_Range(range, Missing.Value) as global::Microsoft.Office.Interop.Excel.Range;
+            global::Microsoft.Office.Interop.Excel.Range r = excelWorkSheet.get_Range(range, Missing.Value);
 
             r.Borders.LineStyle = global::Microsoft.Office.Interop.Excel.XlLineStyle.xlContinuous;
             r.Borders.Weight = global::Microsoft.Office.Interop.Excel.XlBorderWeight.xlThin;
@@ -307,10 +307,10 @@ namespace Alrelix.Lib.Microsoft.Office
         /// </summary>
         public void Border(string range, string position, string line, string size, string color)
         {
-            global::Microsoft.Office.Interop.Excel.Range r = excelWorkSheet.get_Range(range, Missing.Value) as global::Microsoft.Office.Interop.Excel.Range;
+            global::Microsoft.Office.Interop.Excel.Range r = excelWorkSheet.get_Range(range, Missing.Value);
 
             global::Microsoft.Office.Interop.Excel.XlBordersIndex edge;
-            object lineStyle, weight, cellColor;
+            object lineStyle, weight;
             
             switch (position)
             {
@@ -361,8 +361,6 @@ namespace Alrelix.Lib.Microsoft.Office
                     break;
             }
 
-            cellColor = color;
-
             if (lineStyle != null)
             {
                 r.Borders[edge].LineStyle = (global::Microsoft.Office.Interop.Excel.XlLineStyle)lineStyle;
@@ -371,9 +369,9 @@ namespace Alrelix.Lib.Microsoft.Office
             {
                 r.Borders[edge].Weight = (global::Microsoft.Office.Interop.Excel.XlBorderWeight)weight;
             }
-            if (cellColor != null && ((string)cellColor).Length > 0)
+            if (color != null && color.Length > 0)
             {
-                r.Borders[edge].Color = cellColor;
+                r.Borders[edge].Color = color;
             }
         }
 
