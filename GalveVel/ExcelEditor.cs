@@ -63,7 +63,7 @@ namespace GalveVel
             object missingType = Type.Missing;
             // Passed as the third argument of Workbooks.Open, which is ReadOnly, so the workbook
             // opens read-only and the source file is not changed.
-            object missingType2 = true;
+            object readOnly = true;
 
 
             // With every PrintOut argument missing, the whole workbook goes to Excel's active
@@ -71,7 +71,7 @@ namespace GalveVel
             try
             {
                 // Otevře dokument a zároveň změní aktivní dokument na tento dokument.
-                documentWorkbook = excelApplication.Workbooks.Open(fileNamePath, missingType, missingType2,
+                documentWorkbook = excelApplication.Workbooks.Open(fileNamePath, missingType, readOnly,
                             missingType, missingType, missingType, missingType, missingType, missingType, missingType,
                             missingType, missingType, missingType, missingType, missingType);
 

@@ -66,24 +66,24 @@ namespace GalveVel
             object missingType = Type.Missing;
             // First PrintOutOld argument, Background: off, so the call returns only when the job is
             // spooled and Word is not quit while it is still printing.
-            object missingType2 = false;
+            object background = false;
             // Used as the third OpenOld argument, ReadOnly, so the document opens writable. As the
             // second PrintOutOld argument, Append, it keeps output from being appended to an
             // existing file. As the first Quit argument, SaveChanges, Word quits without a prompt.
-            object missingType3 = false;
+            object falseValue = false;
 
 
             try
             {
                 // Otevře dokument a zároveň změní aktivní dokument na tento dokument.
                 wordDocument = wordApplication.Documents.OpenOld(ref fileName,
-                            ref missingType, ref missingType3, ref missingType,                                               
+                            ref missingType, ref falseValue, ref missingType,                                               
                             ref missingType, ref missingType, ref missingType, ref missingType,
                             ref missingType, ref missingType);
 
                 // Tiskne aktivní dokument.
                 if (wordDocument != null)
-                    wordDocument.PrintOutOld(ref missingType2, ref missingType3, ref missingType, ref missingType,
+                    wordDocument.PrintOutOld(ref background, ref falseValue, ref missingType, ref missingType,
                                                      ref missingType, ref missingType, ref missingType, ref missingType,
                                                      ref missingType, ref missingType, ref missingType, ref missingType,
                                                      ref missingType, ref missingType);
@@ -105,7 +105,7 @@ namespace GalveVel
                     {
                         // Quitting in finally ends this editor's Word instance even after an error,
                         // also one in Save. Clearing the field makes the editor single-use.
-                        wordApplication.Quit(ref missingType3, ref missingType, ref missingType);
+                        wordApplication.Quit(ref falseValue, ref missingType, ref missingType);
                         wordApplication = null;
                     }
                 }
