@@ -38,7 +38,7 @@ namespace LorbeLix
 		/// Status written to the status file. 0 means success and -1 means failure. It stays -1
 		/// until an action succeeds.
 		/// </summary>
-		int appSatus=-1;
+		int appStatus=-1;
 		string appStatusMsg;
 		/// <summary>
 		/// These bytes are the DPAPI entropy in ProtectPassword and UnprotectPassword. They are
@@ -1072,20 +1072,20 @@ namespace LorbeLix
 				}
 				if (isSigned)
 				{
-					appSatus = 0;
+					appStatus = 0;
 					appStatusMsg = "Soubor byl podepsán.";
 					DisplayMessage(appStatusMsg, MessageBoxIcon.Information);
 				}
 				else
 				{
-					appSatus = -1;
+					appStatus = -1;
 					appStatusMsg = "Soubor se nepodařilo podepsat!";
 					DisplayMessage(appStatusMsg, MessageBoxIcon.Warning);
 				}
 			}
 			catch(Exception ex)
 			{
-				appSatus = -1;
+				appStatus = -1;
 				appStatusMsg = ex.Message;
 
 				DisplayMessage(appStatusMsg, MessageBoxIcon.Error);
@@ -1131,20 +1131,20 @@ namespace LorbeLix
 				}
 				if (isOk)
 				{
-					appSatus = 0;
+					appStatus = 0;
 					appStatusMsg = "Podpis je platný.";
 					DisplayMessage(appStatusMsg, MessageBoxIcon.Information);
 				}
 				else
 				{
-					appSatus = -1;
+					appStatus = -1;
 					appStatusMsg = "Podpis není platný!";
 					DisplayMessage(appStatusMsg, MessageBoxIcon.Warning);
 				}
 			}
 			catch(Exception ex)
 			{
-				appSatus = -1;
+				appStatus = -1;
 				appStatusMsg = ex.Message;
 				DisplayMessage(appStatusMsg, MessageBoxIcon.Error);
 			}
@@ -1172,14 +1172,14 @@ namespace LorbeLix
 				if (isFileExisted==true)
 				{
 					pkcs7Utils.Extract(txtFile.Text, txtFileSign.Text);
-					appSatus = 0;
+					appStatus = 0;
 					appStatusMsg = "Dokument uložen.";
 					DisplayMessage(appStatusMsg, MessageBoxIcon.Information);
 				}
 			}
 			catch(Exception ex)
 			{
-				appSatus = -1;
+				appStatus = -1;
 				appStatusMsg = ex.Message;
 				DisplayMessage(appStatusMsg, MessageBoxIcon.Error);
 			}
@@ -1216,7 +1216,7 @@ namespace LorbeLix
 			{
 				File.Delete(fileStatus);
 				StreamWriter FileTxt = File.CreateText(fileStatus);
-				FileTxt.WriteLine("{0}|{1}", appSatus, appStatusMsg);
+				FileTxt.WriteLine("{0}|{1}", appStatus, appStatusMsg);
 				FileTxt.Flush();
 				FileTxt.Close();
 			}
