@@ -1029,37 +1029,37 @@ namespace LorbeLix
 					pdfMetaData.Creator = pdfCreator;
 					PdfSigner.pdfMetaData = pdfMetaData;
 
-					string firstFileName = txtFile.Text;
-					string nextFileName = txtFileSign.Text;
-					string secondFileName = null;
-					bool isFileExisted=true;
+					string inputFileName = txtFile.Text;
+					string outputFileName = txtFileSign.Text;
+					string tempFileName = null;
+					bool canWrite=true;
 					// The overwrite prompt appears only outside command-line signing and
 					// verifying. Answering No skips signing, so isSigned stays false and a failure
 					// is reported.
 					if (!isCmdSign && !isCmdVerify)
 					{
-						if(File.Exists(nextFileName))
+						if(File.Exists(outputFileName))
 						{
 							DialogResult result = MessageBox.Show("Soubor "+txtFileSign.Text+" již existuje.\nChcete ho nahradit?", "Potvrdit přepsání souboru", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
-			                if (result != DialogResult.Yes) isFileExisted=false;
+			                if (result != DialogResult.Yes) canWrite=false;
 						}
 					}
-					if (isFileExisted==true)
+					if (canWrite==true)
 					{
 						// When input and output are the same path, PdfSigner.Signed writes to a
 						// temporary file. That file then replaces the input if signing succeeded,
 						// and is deleted.
-						if (firstFileName.Equals(nextFileName))
+						if (inputFileName.Equals(outputFileName))
 						{
-							secondFileName = Path.GetTempFileName();
-							nextFileName = secondFileName;
+							tempFileName = Path.GetTempFileName();
+							outputFileName = tempFileName;
 						}
 
-						isSigned = PdfSigner.Signed(cert, firstFileName, nextFileName, checkBoxSignature.Checked, checkBoxImage.Checked);
-						if(secondFileName != null && File.Exists(secondFileName))
+						isSigned = PdfSigner.Signed(cert, inputFileName, outputFileName, checkBoxSignature.Checked, checkBoxImage.Checked);
+						if(tempFileName != null && File.Exists(tempFileName))
 						{
-							if (isSigned) File.Copy(secondFileName, firstFileName, true);
-							File.Delete(secondFileName);
+							if (isSigned) File.Copy(tempFileName, inputFileName, true);
+							File.Delete(tempFileName);
 						}
 					}
                     #endregion
@@ -1159,17 +1159,17 @@ namespace LorbeLix
 		{
 			try
 			{
-				bool isFileExisted=true;
+				bool canWrite=true;
 				// The overwrite prompt appears only when no command-line action is running.
 				if (!isCmdSign && !isCmdVerify && !isCmdExtract)
 				{
 					if(File.Exists(txtFileSign.Text))
 					{
 						DialogResult result = MessageBox.Show("Soubor "+txtFileSign.Text+" již existuje.\nChcete ho nahradit?", "Potvrdit přepsání souboru", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
-		                if (result != DialogResult.Yes) isFileExisted=false;
+		                if (result != DialogResult.Yes) canWrite=false;
 					}
 				}
-				if (isFileExisted==true)
+				if (canWrite==true)
 				{
 					pkcs7Utils.Extract(txtFile.Text, txtFileSign.Text);
 					appStatus = 0;

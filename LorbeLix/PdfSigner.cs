@@ -137,14 +137,14 @@ namespace LorbeLix
                 if (isVisibleImage && File.Exists(stampImage))
                 {
                     // Nastavíme obrázek dle obdélníku, ve kterém se bude zobrazovat podpis
-                    iTextSharp.text.Rectangle reaPoint = GetRectangle(reader);
+                    iTextSharp.text.Rectangle stampRect = GetRectangle(reader);
 
                     // Obdélínkový přenos velikosti obrázku
                     iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(stampImage);
                     // The image is a square with the stamp's height, aligned to the right edge of
                     // the stamp rectangle; for a 20 mm high stamp that is 56 points on each side.
-                    image.SetAbsolutePosition(reaPoint.Right - (reaPoint.Top - reaPoint.Bottom), reaPoint.Bottom);
-                    image.ScaleToFit(reaPoint.Top - reaPoint.Bottom, reaPoint.Top - reaPoint.Bottom);
+                    image.SetAbsolutePosition(stampRect.Right - (stampRect.Top - stampRect.Bottom), stampRect.Bottom);
+                    image.ScaleToFit(stampRect.Top - stampRect.Bottom, stampRect.Top - stampRect.Bottom);
 
                     // Umístění razítka za podpis
                     PdfContentByte cb = stamper.GetUnderContent(pageNumber);

@@ -33,9 +33,9 @@ namespace LorbeLix {
             sGen.AddSigner(acp, bcCert, CryptoConfig.MapNameToOID(sgnAlgorithm));
 	
             //Add the certificate collection to the SignedDataGenerator
-	    List<Org.BouncyCastle.X509.X509Certificate> Col1  = new List<Org.BouncyCastle.X509.X509Certificate>();
-            Col1.Add(bcCert);
-           IStore<Org.BouncyCastle.X509.X509Certificate> x509Store = CollectionUtilities.CreateStore(Col1);
+	    List<Org.BouncyCastle.X509.X509Certificate> certList  = new List<Org.BouncyCastle.X509.X509Certificate>();
+            certList.Add(bcCert);
+           IStore<Org.BouncyCastle.X509.X509Certificate> x509Store = CollectionUtilities.CreateStore(certList);
 	   sGen.AddCertificates(x509Store);
 
              //Sign the data

@@ -59,8 +59,8 @@ namespace LorbeLix
 			XmlElement xmlDigitalSignature = signedXml.GetXml();
 
 			//Pripoji podpis ke korenovemu elementu dokumentu.
-			XmlNode doc = xmlDoc.ImportNode (xmlDigitalSignature, true);
-			xmlDoc.DocumentElement.AppendChild(doc);
+			XmlNode signatureNode = xmlDoc.ImportNode (xmlDigitalSignature, true);
+			xmlDoc.DocumentElement.AppendChild(signatureNode);
 				
 			//Ulozi xml podpis.
 			XmlTextWriter writer = new XmlTextWriter(xmlFileSign, new System.Text.UTF8Encoding(false));
