@@ -335,22 +335,22 @@ namespace LorbeLix
 			// An unknown code leaves the designer default, radioButtonStampBottom3.
 			switch (LorbeLix.Properties.Settings.Default.stampPosition)
 			{
-				case 3:
+				case (int)StampPosition.StampBottom1:
 					radioButtonStampBottom1.Checked = true;
 					break;
-				case 4:
+				case (int)StampPosition.StampBottom2:
 					radioButtonStampBottom2.Checked = true;
 					break;
-				case 5:
+				case (int)StampPosition.StampBottom3:
 					radioButtonStampBottom3.Checked = true;
 					break;
-				case 0:
+				case (int)StampPosition.StampTop1:
 					radioButtonStampTop1.Checked = true;
 					break;
-				case 1:
+				case (int)StampPosition.StampTop2:
 					radioButtonStampTop2.Checked = true;
 					break;
-				case 2:
+				case (int)StampPosition.StampTop3:
 					radioButtonStampTop3.Checked = true;
 					break;
 			}
@@ -439,12 +439,12 @@ namespace LorbeLix
 			// Position codes must match GetProperties and DocumentSign. Top row 0, 1, 2 and bottom
 			// row 3, 4, 5, each left to right as the buttons are laid out.
 			int iStampPosition=0;
-			if (radioButtonStampBottom1.Checked) iStampPosition = 3;
-			else if (radioButtonStampBottom2.Checked) iStampPosition = 4;
-			else if (radioButtonStampBottom3.Checked) iStampPosition = 5;
-			else if (radioButtonStampTop1.Checked) iStampPosition = 0;
-			else if (radioButtonStampTop2.Checked) iStampPosition = 1;
-			else if (radioButtonStampTop3.Checked) iStampPosition = 2;
+			if (radioButtonStampBottom1.Checked) iStampPosition = (int)StampPosition.StampBottom1;
+			else if (radioButtonStampBottom2.Checked) iStampPosition = (int)StampPosition.StampBottom2;
+			else if (radioButtonStampBottom3.Checked) iStampPosition = (int)StampPosition.StampBottom3;
+			else if (radioButtonStampTop1.Checked) iStampPosition = (int)StampPosition.StampTop1;
+			else if (radioButtonStampTop2.Checked) iStampPosition = (int)StampPosition.StampTop2;
+			else if (radioButtonStampTop3.Checked) iStampPosition = (int)StampPosition.StampTop3;
 			LorbeLix.Properties.Settings.Default.stampPosition = iStampPosition;
 			// Page coding: 1 means first page, 0 means last page, any other value is that page
 			// number. A chosen page 1 is stored as 1 and reloads as "first page", which gives the
@@ -1006,12 +1006,12 @@ namespace LorbeLix
 					PdfSigner.stampTextReason = comboBoxReason.Text;
 					PdfSigner.stampTextDown = comboBoxDown.Text;
 					int iStampPosition=0;
-					if (radioButtonStampBottom1.Checked) iStampPosition = 3;
-					else if (radioButtonStampBottom2.Checked) iStampPosition = 4;
-					else if (radioButtonStampBottom3.Checked) iStampPosition = 5;
-					else if (radioButtonStampTop1.Checked) iStampPosition = 0;
-					else if (radioButtonStampTop2.Checked) iStampPosition = 1;
-					else if (radioButtonStampTop3.Checked) iStampPosition = 2;
+					if (radioButtonStampBottom1.Checked) iStampPosition = (int)StampPosition.StampBottom1;
+					else if (radioButtonStampBottom2.Checked) iStampPosition = (int)StampPosition.StampBottom2;
+					else if (radioButtonStampBottom3.Checked) iStampPosition = (int)StampPosition.StampBottom3;
+					else if (radioButtonStampTop1.Checked) iStampPosition = (int)StampPosition.StampTop1;
+					else if (radioButtonStampTop2.Checked) iStampPosition = (int)StampPosition.StampTop2;
+					else if (radioButtonStampTop3.Checked) iStampPosition = (int)StampPosition.StampTop3;
 					PdfSigner.stampPosition = iStampPosition;
 					PdfSigner.pageLeftRightBorder = (int) numericUpDownLeftRightBorder.Value;
 					PdfSigner.pageBottomTopBorder = (int) numericUpDownBottomTopBorder.Value;

@@ -294,28 +294,28 @@ namespace LorbeLix
             // bottom-left page corner with no border.
             switch (stampPosition)
             {
-                case 3: // dole vlevo 
+                case (int)StampPosition.StampBottom1: // dole vlevo 
                     p1.X = borderLeftRight;
                     p1.Y = borderTopBottom;
                     break;
-                case 4: // dole uprostřed 
+                case (int)StampPosition.StampBottom2: // dole uprostřed 
                     // Integer halving can shift the centred stamp left by up to one point.
                     p1.X = (int)width / 2 - w / 2;
                     p1.Y = borderTopBottom;
                     break;
-                case 5: // dole vpravo 
+                case (int)StampPosition.StampBottom3: // dole vpravo 
                     p1.X = (int)width - borderLeftRight - w;
                     p1.Y = borderTopBottom;
                     break;
-                case 0: // nahoře vlevo 
+                case (int)StampPosition.StampTop1: // nahoře vlevo 
                     p1.X = borderLeftRight;
                     p1.Y = (int)height - borderTopBottom - h;
                     break;
-                case 1: // nahoře uprostřed 
+                case (int)StampPosition.StampTop2: // nahoře uprostřed 
                     p1.X = (int)width / 2 - w / 2;
                     p1.Y = (int)height - borderTopBottom - h;
                     break;
-                case 2: // nahoře vpravo 
+                case (int)StampPosition.StampTop3: // nahoře vpravo 
                     p1.X = (int)width - borderLeftRight - w;
                     p1.Y = (int)height - borderTopBottom - h;
                     break;
