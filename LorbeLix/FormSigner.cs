@@ -377,8 +377,8 @@ namespace LorbeLix
 		void SetProperties()
 		{
 			PropertiesInit();
-			LorbeLix.Properties.Settings.Default.locationX = (int)Location.X;
-			LorbeLix.Properties.Settings.Default.locationY = (int)Location.Y;
+			LorbeLix.Properties.Settings.Default.locationX = Location.X;
+			LorbeLix.Properties.Settings.Default.locationY = Location.Y;
 			// certIndex is only overwritten when the grid has rows, so an empty list keeps the
 			// previous choice.
 			if (dataGridViewCerts.Rows.Count > 0)

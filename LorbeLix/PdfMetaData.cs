@@ -24,7 +24,7 @@ namespace LorbeLix {
 
 			public string Title {
 				get {
-					return (string)info["Title"];
+					return info["Title"];
 				}
 				set {
 					info["Title"] = value;
@@ -33,7 +33,7 @@ namespace LorbeLix {
 		
 			public string Author {
 				get {
-					return (string)info["Author"];
+					return info["Author"];
 				}
 				set {
 					info["Author"] = value;
@@ -42,7 +42,7 @@ namespace LorbeLix {
 
 			public string Subject {
 				get {
-					return (string)info["Subject"];
+					return info["Subject"];
 				}
 				set {
 					info["Subject"] = value;
@@ -51,7 +51,7 @@ namespace LorbeLix {
 		
 			public string Keywords {
 				get {
-					return (string)info["Keywords"];
+					return info["Keywords"];
 				}
 				set {
 					info["Keywords"] = value;
@@ -60,7 +60,7 @@ namespace LorbeLix {
 		
 			public string Producer {
 				get {
-					return (string)info["Producer"];
+					return info["Producer"];
 				}
 				set {
 					info["Producer"] = value;
@@ -70,7 +70,7 @@ namespace LorbeLix {
 		
 			public string Creator {
 				get {
-					return (string)info["Creator"];
+					return info["Creator"];
 				}
 				set {
 					info["Creator"] = value;

@@ -402,7 +402,7 @@ namespace LorbeLix
             IList<string> names = af.GetSignatureNames();
             for (int k = 0; k < names.Count; ++k)
             {
-                string name = (string)names[k];
+                string name = names[k];
 
                 PdfPkcs7 pkcs7 = af.VerifySignature(name);
                 // The first invalid signature stops the loop, so the result is false regardless of
