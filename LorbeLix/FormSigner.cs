@@ -38,7 +38,7 @@ namespace LorbeLix
 		/// Status written to the status file. 0 means success and -1 means failure. It stays -1
 		/// until an action succeeds.
 		/// </summary>
-		int appSatus=-1;
+		int appStatus=-1;
 		string appStatusMsg;
 		/// <summary>
 		/// These bytes are the DPAPI entropy in ProtectPassword and UnprotectPassword. They are
@@ -335,22 +335,22 @@ namespace LorbeLix
 			// An unknown code leaves the designer default, radioButtonStampBottom3.
 			switch (LorbeLix.Properties.Settings.Default.stampPosition)
 			{
-				case 3:
+				case (int)StampPosition.StampBottom1:
 					radioButtonStampBottom1.Checked = true;
 					break;
-				case 4:
+				case (int)StampPosition.StampBottom2:
 					radioButtonStampBottom2.Checked = true;
 					break;
-				case 5:
+				case (int)StampPosition.StampBottom3:
 					radioButtonStampBottom3.Checked = true;
 					break;
-				case 0:
+				case (int)StampPosition.StampTop1:
 					radioButtonStampTop1.Checked = true;
 					break;
-				case 1:
+				case (int)StampPosition.StampTop2:
 					radioButtonStampTop2.Checked = true;
 					break;
-				case 2:
+				case (int)StampPosition.StampTop3:
 					radioButtonStampTop3.Checked = true;
 					break;
 			}
@@ -377,8 +377,8 @@ namespace LorbeLix
 		void SetProperties()
 		{
 			PropertiesInit();
-			LorbeLix.Properties.Settings.Default.locationX = (int)Location.X;
-			LorbeLix.Properties.Settings.Default.locationY = (int)Location.Y;
+			LorbeLix.Properties.Settings.Default.locationX = Location.X;
+			LorbeLix.Properties.Settings.Default.locationY = Location.Y;
 			// certIndex is only overwritten when the grid has rows, so an empty list keeps the
 			// previous choice.
 			if (dataGridViewCerts.Rows.Count > 0)
@@ -439,12 +439,12 @@ namespace LorbeLix
 			// Position codes must match GetProperties and DocumentSign. Top row 0, 1, 2 and bottom
 			// row 3, 4, 5, each left to right as the buttons are laid out.
 			int iStampPosition=0;
-			if (radioButtonStampBottom1.Checked) iStampPosition = 3;
-			else if (radioButtonStampBottom2.Checked) iStampPosition = 4;
-			else if (radioButtonStampBottom3.Checked) iStampPosition = 5;
-			else if (radioButtonStampTop1.Checked) iStampPosition = 0;
-			else if (radioButtonStampTop2.Checked) iStampPosition = 1;
-			else if (radioButtonStampTop3.Checked) iStampPosition = 2;
+			if (radioButtonStampBottom1.Checked) iStampPosition = (int)StampPosition.StampBottom1;
+			else if (radioButtonStampBottom2.Checked) iStampPosition = (int)StampPosition.StampBottom2;
+			else if (radioButtonStampBottom3.Checked) iStampPosition = (int)StampPosition.StampBottom3;
+			else if (radioButtonStampTop1.Checked) iStampPosition = (int)StampPosition.StampTop1;
+			else if (radioButtonStampTop2.Checked) iStampPosition = (int)StampPosition.StampTop2;
+			else if (radioButtonStampTop3.Checked) iStampPosition = (int)StampPosition.StampTop3;
 			LorbeLix.Properties.Settings.Default.stampPosition = iStampPosition;
 			// Page coding: 1 means first page, 0 means last page, any other value is that page
 			// number. A chosen page 1 is stored as 1 and reloads as "first page", which gives the
@@ -1006,12 +1006,12 @@ namespace LorbeLix
 					PdfSigner.stampTextReason = comboBoxReason.Text;
 					PdfSigner.stampTextDown = comboBoxDown.Text;
 					int iStampPosition=0;
-					if (radioButtonStampBottom1.Checked) iStampPosition = 3;
-					else if (radioButtonStampBottom2.Checked) iStampPosition = 4;
-					else if (radioButtonStampBottom3.Checked) iStampPosition = 5;
-					else if (radioButtonStampTop1.Checked) iStampPosition = 0;
-					else if (radioButtonStampTop2.Checked) iStampPosition = 1;
-					else if (radioButtonStampTop3.Checked) iStampPosition = 2;
+					if (radioButtonStampBottom1.Checked) iStampPosition = (int)StampPosition.StampBottom1;
+					else if (radioButtonStampBottom2.Checked) iStampPosition = (int)StampPosition.StampBottom2;
+					else if (radioButtonStampBottom3.Checked) iStampPosition = (int)StampPosition.StampBottom3;
+					else if (radioButtonStampTop1.Checked) iStampPosition = (int)StampPosition.StampTop1;
+					else if (radioButtonStampTop2.Checked) iStampPosition = (int)StampPosition.StampTop2;
+					else if (radioButtonStampTop3.Checked) iStampPosition = (int)StampPosition.StampTop3;
 					PdfSigner.stampPosition = iStampPosition;
 					PdfSigner.pageLeftRightBorder = (int) numericUpDownLeftRightBorder.Value;
 					PdfSigner.pageBottomTopBorder = (int) numericUpDownBottomTopBorder.Value;
@@ -1029,37 +1029,37 @@ namespace LorbeLix
 					pdfMetaData.Creator = pdfCreator;
 					PdfSigner.pdfMetaData = pdfMetaData;
 
-					string firstFileName = txtFile.Text;
-					string nextFileName = txtFileSign.Text;
-					string secondFileName = null;
-					bool isFileExisted=true;
+					string inputFileName = txtFile.Text;
+					string outputFileName = txtFileSign.Text;
+					string tempFileName = null;
+					bool canWrite=true;
 					// The overwrite prompt appears only outside command-line signing and
 					// verifying. Answering No skips signing, so isSigned stays false and a failure
 					// is reported.
 					if (!isCmdSign && !isCmdVerify)
 					{
-						if(File.Exists(nextFileName))
+						if(File.Exists(outputFileName))
 						{
 							DialogResult result = MessageBox.Show("Soubor "+txtFileSign.Text+" již existuje.\nChcete ho nahradit?", "Potvrdit přepsání souboru", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
-			                if (result != DialogResult.Yes) isFileExisted=false;
+			                if (result != DialogResult.Yes) canWrite=false;
 						}
 					}
-					if (isFileExisted==true)
+					if (canWrite==true)
 					{
 						// When input and output are the same path, PdfSigner.Signed writes to a
 						// temporary file. That file then replaces the input if signing succeeded,
 						// and is deleted.
-						if (firstFileName.Equals(nextFileName))
+						if (inputFileName.Equals(outputFileName))
 						{
-							secondFileName = Path.GetTempFileName();
-							nextFileName = secondFileName;
+							tempFileName = Path.GetTempFileName();
+							outputFileName = tempFileName;
 						}
 
-						isSigned = PdfSigner.Signed(cert, firstFileName, nextFileName, checkBoxSignature.Checked, checkBoxImage.Checked);
-						if(secondFileName != null && File.Exists(secondFileName))
+						isSigned = PdfSigner.Signed(cert, inputFileName, outputFileName, checkBoxSignature.Checked, checkBoxImage.Checked);
+						if(tempFileName != null && File.Exists(tempFileName))
 						{
-							if (isSigned) File.Copy(secondFileName, firstFileName, true);
-							File.Delete(secondFileName);
+							if (isSigned) File.Copy(tempFileName, inputFileName, true);
+							File.Delete(tempFileName);
 						}
 					}
                     #endregion
@@ -1072,20 +1072,20 @@ namespace LorbeLix
 				}
 				if (isSigned)
 				{
-					appSatus = 0;
+					appStatus = 0;
 					appStatusMsg = "Soubor byl podepsán.";
 					DisplayMessage(appStatusMsg, MessageBoxIcon.Information);
 				}
 				else
 				{
-					appSatus = -1;
+					appStatus = -1;
 					appStatusMsg = "Soubor se nepodařilo podepsat!";
 					DisplayMessage(appStatusMsg, MessageBoxIcon.Warning);
 				}
 			}
 			catch(Exception ex)
 			{
-				appSatus = -1;
+				appStatus = -1;
 				appStatusMsg = ex.Message;
 
 				DisplayMessage(appStatusMsg, MessageBoxIcon.Error);
@@ -1131,20 +1131,20 @@ namespace LorbeLix
 				}
 				if (isOk)
 				{
-					appSatus = 0;
+					appStatus = 0;
 					appStatusMsg = "Podpis je platný.";
 					DisplayMessage(appStatusMsg, MessageBoxIcon.Information);
 				}
 				else
 				{
-					appSatus = -1;
+					appStatus = -1;
 					appStatusMsg = "Podpis není platný!";
 					DisplayMessage(appStatusMsg, MessageBoxIcon.Warning);
 				}
 			}
 			catch(Exception ex)
 			{
-				appSatus = -1;
+				appStatus = -1;
 				appStatusMsg = ex.Message;
 				DisplayMessage(appStatusMsg, MessageBoxIcon.Error);
 			}
@@ -1159,27 +1159,27 @@ namespace LorbeLix
 		{
 			try
 			{
-				bool isFileExisted=true;
+				bool canWrite=true;
 				// The overwrite prompt appears only when no command-line action is running.
 				if (!isCmdSign && !isCmdVerify && !isCmdExtract)
 				{
 					if(File.Exists(txtFileSign.Text))
 					{
 						DialogResult result = MessageBox.Show("Soubor "+txtFileSign.Text+" již existuje.\nChcete ho nahradit?", "Potvrdit přepsání souboru", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
-		                if (result != DialogResult.Yes) isFileExisted=false;
+		                if (result != DialogResult.Yes) canWrite=false;
 					}
 				}
-				if (isFileExisted==true)
+				if (canWrite==true)
 				{
 					pkcs7Utils.Extract(txtFile.Text, txtFileSign.Text);
-					appSatus = 0;
+					appStatus = 0;
 					appStatusMsg = "Dokument uložen.";
 					DisplayMessage(appStatusMsg, MessageBoxIcon.Information);
 				}
 			}
 			catch(Exception ex)
 			{
-				appSatus = -1;
+				appStatus = -1;
 				appStatusMsg = ex.Message;
 				DisplayMessage(appStatusMsg, MessageBoxIcon.Error);
 			}
@@ -1216,7 +1216,7 @@ namespace LorbeLix
 			{
 				File.Delete(fileStatus);
 				StreamWriter FileTxt = File.CreateText(fileStatus);
-				FileTxt.WriteLine("{0}|{1}", appSatus, appStatusMsg);
+				FileTxt.WriteLine("{0}|{1}", appStatus, appStatusMsg);
 				FileTxt.Flush();
 				FileTxt.Close();
 			}

@@ -137,14 +137,14 @@ namespace LorbeLix
                 if (isVisibleImage && File.Exists(stampImage))
                 {
                     // Nastavíme obrázek dle obdélníku, ve kterém se bude zobrazovat podpis
-                    iTextSharp.text.Rectangle reaPoint = GetRectangle(reader);
+                    iTextSharp.text.Rectangle stampRect = GetRectangle(reader);
 
                     // Obdélínkový přenos velikosti obrázku
                     iTextSharp.text.Image image = iTextSharp.text.Image.GetInstance(stampImage);
                     // The image is a square with the stamp's height, aligned to the right edge of
                     // the stamp rectangle; for a 20 mm high stamp that is 56 points on each side.
-                    image.SetAbsolutePosition(reaPoint.Right - (reaPoint.Top - reaPoint.Bottom), reaPoint.Bottom);
-                    image.ScaleToFit(reaPoint.Top - reaPoint.Bottom, reaPoint.Top - reaPoint.Bottom);
+                    image.SetAbsolutePosition(stampRect.Right - (stampRect.Top - stampRect.Bottom), stampRect.Bottom);
+                    image.ScaleToFit(stampRect.Top - stampRect.Bottom, stampRect.Top - stampRect.Bottom);
 
                     // Umístění razítka za podpis
                     PdfContentByte cb = stamper.GetUnderContent(pageNumber);
@@ -294,28 +294,28 @@ namespace LorbeLix
             // bottom-left page corner with no border.
             switch (stampPosition)
             {
-                case 3: // dole vlevo 
+                case (int)StampPosition.StampBottom1: // dole vlevo 
                     p1.X = borderLeftRight;
                     p1.Y = borderTopBottom;
                     break;
-                case 4: // dole uprostřed 
+                case (int)StampPosition.StampBottom2: // dole uprostřed 
                     // Integer halving can shift the centred stamp left by up to one point.
                     p1.X = (int)width / 2 - w / 2;
                     p1.Y = borderTopBottom;
                     break;
-                case 5: // dole vpravo 
+                case (int)StampPosition.StampBottom3: // dole vpravo 
                     p1.X = (int)width - borderLeftRight - w;
                     p1.Y = borderTopBottom;
                     break;
-                case 0: // nahoře vlevo 
+                case (int)StampPosition.StampTop1: // nahoře vlevo 
                     p1.X = borderLeftRight;
                     p1.Y = (int)height - borderTopBottom - h;
                     break;
-                case 1: // nahoře uprostřed 
+                case (int)StampPosition.StampTop2: // nahoře uprostřed 
                     p1.X = (int)width / 2 - w / 2;
                     p1.Y = (int)height - borderTopBottom - h;
                     break;
-                case 2: // nahoře vpravo 
+                case (int)StampPosition.StampTop3: // nahoře vpravo 
                     p1.X = (int)width - borderLeftRight - w;
                     p1.Y = (int)height - borderTopBottom - h;
                     break;
@@ -402,7 +402,7 @@ namespace LorbeLix
             IList<string> names = af.GetSignatureNames();
             for (int k = 0; k < names.Count; ++k)
             {
-                string name = (string)names[k];
+                string name = names[k];
 
                 PdfPkcs7 pkcs7 = af.VerifySignature(name);
                 // The first invalid signature stops the loop, so the result is false regardless of
