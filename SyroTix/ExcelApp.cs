@@ -297,37 +297,37 @@ namespace SyroTix
             }
 
             // SET LINE
-            object param1;
+            object lineStyle;
             switch (line)
             {
-                case "Continuous": param1 = (Excel.XlLineStyle.xlContinuous); break;
+                case "Continuous": lineStyle = (Excel.XlLineStyle.xlContinuous); break;
                 // Any line other than "Continuous", and any unknown size, leave that border
                 // property unchanged.
-                default: param1 = null; break;
+                default: lineStyle = null; break;
             }
 
             // SET SIZE
-            object param2;
+            object weight;
             switch (size)
             {
-                case "Hairline": param2 = (Excel.XlBorderWeight.xlHairline); break;
-                case "Medium": param2 = (Excel.XlBorderWeight.xlMedium); break;
-                case "Thick": param2 = (Excel.XlBorderWeight.xlThick); break;
-                case "Thin": param2 = (Excel.XlBorderWeight.xlThin); break;
-                default: param2 = null; break;
+                case "Hairline": weight = (Excel.XlBorderWeight.xlHairline); break;
+                case "Medium": weight = (Excel.XlBorderWeight.xlMedium); break;
+                case "Thick": weight = (Excel.XlBorderWeight.xlThick); break;
+                case "Thin": weight = (Excel.XlBorderWeight.xlThin); break;
+                default: weight = null; break;
             }
 
             // SET COLOR
             object param3 = (color);
 
-            if (param1 != null)
+            if (lineStyle != null)
             {
-                rx.Borders[index].LineStyle = (Excel.XlLineStyle)param1;
+                rx.Borders[index].LineStyle = (Excel.XlLineStyle)lineStyle;
             }
 
-            if (param2 != null)
+            if (weight != null)
             {
-                rx.Borders[index].Weight = (Excel.XlBorderWeight)param2;
+                rx.Borders[index].Weight = (Excel.XlBorderWeight)weight;
             }
 
             if ((param3 != null) && (((string)param3).Length > 0))
