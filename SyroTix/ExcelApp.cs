@@ -317,9 +317,6 @@ namespace SyroTix
                 default: weight = null; break;
             }
 
-            // SET COLOR
-            object param3 = (color);
-
             if (lineStyle != null)
             {
                 rx.Borders[index].LineStyle = (Excel.XlLineStyle)lineStyle;
@@ -330,9 +327,9 @@ namespace SyroTix
                 rx.Borders[index].Weight = (Excel.XlBorderWeight)weight;
             }
 
-            if ((param3 != null) && (((string)param3).Length > 0))
+            if ((color != null) && (color.Length > 0))
             {
-                rx.Borders[index].Color = param3;
+                rx.Borders[index].Color = color;
             }
         }
 
