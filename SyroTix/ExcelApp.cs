@@ -229,19 +229,19 @@ namespace SyroTix
             // to left.
             if (horizontal != null)
             {
-                Excel.Range a = excelWorkSheet.Range[range, System.Reflection.Missing.Value];
+                Excel.Range rx = excelWorkSheet.Range[range, System.Reflection.Missing.Value];
 
                 switch (horizontal)
                 {
-                    case "left": a.HorizontalAlignment = Excel.XlHAlign.xlHAlignLeft; break;
-                    case "center": a.HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter; break;
-                    case "right": a.HorizontalAlignment = Excel.XlHAlign.xlHAlignRight; break;
-                    default: a.HorizontalAlignment = Excel.XlHAlign.xlHAlignLeft; break;
+                    case "left": rx.HorizontalAlignment = Excel.XlHAlign.xlHAlignLeft; break;
+                    case "center": rx.HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter; break;
+                    case "right": rx.HorizontalAlignment = Excel.XlHAlign.xlHAlignRight; break;
+                    default: rx.HorizontalAlignment = Excel.XlHAlign.xlHAlignLeft; break;
                 }
 
                 if (wrap == "true")
                 {
-                    a.WrapText = true;
+                    rx.WrapText = true;
                 }
             }
 
