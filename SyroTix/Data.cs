@@ -402,7 +402,7 @@ namespace SyroTix
             return tables[index];
         }
 
-        #region Style
+        #region TableAtt
 
         /// <summary>
         /// Attributes of one row in a section. Out-of-range indexes throw. A section value not
