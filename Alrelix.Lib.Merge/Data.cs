@@ -62,7 +62,7 @@ namespace Alrelix.Lib.Merge
 			block.Clear();
 			tablesHeader.Clear();
 			tablesData.Clear();
-			while ((s = (string)reader.ReadLine()) != null)
+			while ((s = reader.ReadLine()) != null)
 			{
 				s = s.Trim();
 
@@ -239,7 +239,7 @@ namespace Alrelix.Lib.Merge
 			string returnValue = null;
 			if (block.ContainsKey(num))
 			{
-				returnValue = (string)block[num];
+				returnValue = block[num];
 			}
 
 			return returnValue;
