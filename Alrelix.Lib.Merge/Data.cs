@@ -33,7 +33,7 @@ namespace Alrelix.Lib.Merge
 		public bool ReadBlock()
 		{
 			// column of the table header
-			int headerRow;
+			int headerColumn;
 
 			// line
 			string s;
@@ -95,14 +95,14 @@ namespace Alrelix.Lib.Merge
 						if (!isTableInitialized)
 						{
 							// table header
-							for (headerRow = 0; headerRow < words.Length; headerRow++)
+							for (headerColumn = 0; headerColumn < words.Length; headerColumn++)
 							{
-								if (words[headerRow].Length == 0)
+								if (words[headerColumn].Length == 0)
 									break;
 								// The header line lists item numbers separated by "|" and maps
 								// each to its column; for "7|9|", item 9 is read from column 1,
 								// and an empty field ends the header.
-								tableHeader.Add(int.Parse(words[headerRow]), headerRow);
+								tableHeader.Add(int.Parse(words[headerColumn]), headerColumn);
 							}
 							isTableInitialized = true;
 						}
@@ -127,10 +127,10 @@ namespace Alrelix.Lib.Merge
 						s = s.Replace("|", "\n");
 						if (s.StartsWith("\\"))
 						{
-							string s1 = s.Substring(1, s.Length - 1);
+							string value = s.Substring(1, s.Length - 1);
 							// A line that starts with "\" is added to the previous item; it throws
 							// if no numbered line came before it in the record.
-							block[rowData] = block[rowData] + s1;
+							block[rowData] = block[rowData] + value;
 						}
 						else
 						{
@@ -141,10 +141,10 @@ namespace Alrelix.Lib.Merge
 								try
 								{
 									rowData = int.Parse(s.Substring(0, i));
-									string s1 = s.Substring(i + 1, s.Length - i - 1).Trim();
+									string value = s.Substring(i + 1, s.Length - i - 1).Trim();
 									// A line without a leading number, or with a number already
 									// used in the record, is skipped.
-									block.Add(rowData, s1);
+									block.Add(rowData, value);
 								}
 								catch
 								{
