@@ -429,8 +429,8 @@ namespace Alrelix.Lib.Merge
 		{
 			// barcode
 
-			BarCode c = new BarCode(data, barCodeType, word.GetFontSize());
-			System.Drawing.Bitmap bmp = c.Paint();
+			BarCode barCode = new BarCode(data, barCodeType, word.GetFontSize());
+			System.Drawing.Bitmap bmp = barCode.Paint();
 
 			try
 			{
