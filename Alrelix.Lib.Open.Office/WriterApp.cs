@@ -135,8 +135,8 @@ namespace Alrelix.Lib.Open.Office
 			// characters.
 			for (; start > short.MaxValue; start -= short.MaxValue)
 				xTextCursor.goRight(short.MaxValue, false);
-			bool a = xTextCursor.goRight((short) start, false);
-			bool b = xTextCursor.goRight((short) count, true);
+			xTextCursor.goRight((short) start, false);
+			xTextCursor.goRight((short) count, true);
 			xTextCursor.setString(strReplace);
 		}
 
@@ -154,8 +154,7 @@ namespace Alrelix.Lib.Open.Office
 				XIndexAccess xFoundIndexAccess = xReplaceable.findAll(xReplaceDescriptor);
 				for (int i = 0; i < xFoundIndexAccess.getCount(); ++i) 
 				{
-					Object b = xFoundIndexAccess.getByIndex(i).Value; 
-					XTextRange c = (XTextRange)b;
+					XTextRange c = (XTextRange)xFoundIndexAccess.getByIndex(i).Value;
 					c.setString(strReplace);
 				}
 			}
@@ -443,7 +442,7 @@ namespace Alrelix.Lib.Open.Office
 			// after it starts on a new page.
 			xCursorProps.setPropertyValue ("BreakType", new Any(5));
 			xTextBeg.insertControlCharacter(xTextCursor, 
-				(short)ControlCharacter.PARAGRAPH_BREAK, true);
+				ControlCharacter.PARAGRAPH_BREAK, true);
 		}
 
 		public float GetFontSize()
