@@ -154,8 +154,8 @@ namespace Alrelix.Lib.Open.Office
 				XIndexAccess xFoundIndexAccess = xReplaceable.findAll(xReplaceDescriptor);
 				for (int i = 0; i < xFoundIndexAccess.getCount(); ++i) 
 				{
-					XTextRange c = (XTextRange)xFoundIndexAccess.getByIndex(i).Value;
-					c.setString(strReplace);
+					XTextRange xFoundRange = (XTextRange)xFoundIndexAccess.getByIndex(i).Value;
+					xFoundRange.setString(strReplace);
 				}
 			}
 		}
@@ -165,15 +165,15 @@ namespace Alrelix.Lib.Open.Office
 			string strValue;
 			XText xCellText = xTextRange.getText();
 			XTextCursor xTextCursor = xCellText.createTextCursorByRange(xTextRange);
-			bool a = true;
+			bool movedToStart = true;
 			// goRight takes a short, so a longer offset is moved in steps of at most 32767.
 			for (; start > short.MaxValue; start -= short.MaxValue)
-				a = xTextCursor.goRight(short.MaxValue, false) && a;
-			a = xTextCursor.goRight((short) start, false) && a;
-			bool b = xTextCursor.goRight((short) count, true);
+				movedToStart = xTextCursor.goRight(short.MaxValue, false) && movedToStart;
+			movedToStart = xTextCursor.goRight((short) start, false) && movedToStart;
+			bool selected = xTextCursor.goRight((short) count, true);
 			// All moves must succeed; a partial selection near the end of the text is reported as
 			// null rather than returned in shortened form.
-			if ((a == true) && (b == true))
+			if ((movedToStart == true) && (selected == true))
 			{
 				strValue = xTextCursor.getString();
 			}
@@ -188,7 +188,7 @@ namespace Alrelix.Lib.Open.Office
 		{
 			XText xCellText = xTextRange.getText();
 			XTextCursor xTextCursor = xCellText.createTextCursorByRange(xTextRange);
-			bool aa = false;
+			bool cellFound = false;
 
 			XEnumerationAccess xDocumentEnumAccess = (XEnumerationAccess) 
 				writerDocument.getText();
@@ -196,7 +196,7 @@ namespace Alrelix.Lib.Open.Office
 
 			XTextTable xTable = null;
 			List<string> selCell = new List<string>();
-			while (!aa && xEnumeration.hasMoreElements())
+			while (!cellFound && xEnumeration.hasMoreElements())
 			{
 				Any elementAny = xEnumeration.nextElement();
 				XServiceInfo xServiceInfo = (XServiceInfo) elementAny.Value;
@@ -207,7 +207,7 @@ namespace Alrelix.Lib.Open.Office
 					xTable = (XTextTable) elementAny.Value;
 
 					string[] cellNames = xTable.getCellNames();
-					aa = false;
+					cellFound = false;
 					selCell.Clear ();
 					for (int i=0 ; i<cellNames.Length ; i++)
 					{
@@ -217,9 +217,9 @@ namespace Alrelix.Lib.Open.Office
 						// first matching cell onward, the cell names of that row are collected.
 						if (xText.getString() == xTextCursor.getString())
 						{
-							aa = true;
+							cellFound = true;
 						}
-						if (aa)
+						if (cellFound)
 						{
 							if (selCell.Count > 0 && TableCell.GetRow(cellNames[i]) != TableCell.GetRow(selCell[0]))
 								break;
@@ -231,7 +231,7 @@ namespace Alrelix.Lib.Open.Office
 			}
             // The enumeration stops at the table that held the match; selCell holds the cells of
             // the matched row.
-            if (aa)
+            if (cellFound)
             {
                 XTableRows xTableRows = xTable.getRows();
                 // A value of 3 inserts two rows, giving three rows that carry the template text. A
@@ -250,8 +250,8 @@ namespace Alrelix.Lib.Open.Office
                         int column = TableCell.GetColumn(selCell[j]);
                         int row = TableCell.GetRow(selCell[j]);
 
-                        XCell xCell1 = xTable.getCellByName(TableCell.GetCell(column, row + 1));
-                        ((XText)xCell1).setString(strCell);
+                        XCell xCellBelow = xTable.getCellByName(TableCell.GetCell(column, row + 1));
+                        ((XText)xCellBelow).setString(strCell);
                     }
                 }
             }
