@@ -368,23 +368,23 @@ namespace Alrelix.Lib.Open.Office
 				(Path.GetPathRoot(fileName), fileName);
 
             PropertyValue[] saveProps;
-            string saveRTF = Path.GetExtension(fileName);
+            string extension = Path.GetExtension(fileName);
 
-            if (string.Equals(saveRTF, ".rtf", StringComparison.CurrentCultureIgnoreCase))
+            if (string.Equals(extension, ".rtf", StringComparison.CurrentCultureIgnoreCase))
             {
                 saveProps = new PropertyValue[1];
                 saveProps[0] = new unoidl.com.sun.star.beans.PropertyValue();
                 saveProps[0].Name = "FilterName";
                 saveProps[0].Value = new Any("Rich Text Format");
             }
-            else if (string.Equals(saveRTF, ".doc", StringComparison.CurrentCultureIgnoreCase))
+            else if (string.Equals(extension, ".doc", StringComparison.CurrentCultureIgnoreCase))
             {
                 saveProps = new PropertyValue[1];
                 saveProps[0] = new unoidl.com.sun.star.beans.PropertyValue();
                 saveProps[0].Name = "FilterName";
                 saveProps[0].Value = new Any("MS Word 97");
             }
-            else if (string.Equals(saveRTF, ".pdf", StringComparison.CurrentCultureIgnoreCase))
+            else if (string.Equals(extension, ".pdf", StringComparison.CurrentCultureIgnoreCase))
             {
                 PropertyValue[] pdfVersion = new PropertyValue[1];
                 pdfVersion[0] = new PropertyValue();
